@@ -1,0 +1,10 @@
+namespace FenraLin.Interfaces
+{
+    public interface ILanguageService
+    {
+        /// <summary>
+        /// Returns the language code the platform reports for the device.
+        /// </summary>
+        string GetCurrentLanguage();
+    }
+}

@@ -1,0 +1,19 @@
+using Prism.Mvvm;
+using Prism.Navigation;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FenraLin.ViewModels
+{
+    /// <summary>
+    /// Binding context for the navigation page. It holds no state or commands.
+    /// </summary>
+    public class MyGalbemexNavigationPageViewModel : BindableBase
+    {
+
+        public MyGalbemexNavigationPageViewModel()
+        {
+           
+        }
+    }
+}
