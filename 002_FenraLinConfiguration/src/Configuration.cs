@@ -19,5 +19,9 @@ namespace FenraLin.Configuration
         public string HrApiBgBaseUrl { get; set; }
         public string AbsenceServiceBgBaseUrl { get; set; }
         public string SsoBaseUrl { get; set; }
+        public string LocalUrl { get; set; }
+        public string WootricUrl { get; set; }
+        public string WootricEligibilityUrl { get; set; }
+        public string MapBoxUrl { get; set; }
     }
 }

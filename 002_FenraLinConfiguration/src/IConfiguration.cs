@@ -11,5 +11,9 @@ namespace FenraLin.Configuration
         string AbsenceUrl { get; set; }
         string AbsenceBGUrl { get; set; }
         string SsoBaseUrl { get; set; }
+        string LocalUrl { get; set; }
+        string WootricUrl { get; set; }
+        string WootricEligibilityUrl { get; set; }
+        string MapBoxUrl { get; set; }
     }
 }

@@ -44,16 +44,19 @@ namespace FenraLin.Integrations.Wootric
             }
         }
 
-        public WootricService(HttpClient httpClient) : base(httpClient)
+        private readonly FenraLin.Configuration.IConfiguration _configuration;
+
+        public WootricService(HttpClient httpClient, FenraLin.Configuration.IConfiguration configuration) : base(httpClient)
         {
-            HttpClient.BaseAddress = new Uri("https://app.wootric.eu");
+            _configuration = configuration;
+            HttpClient.BaseAddress = new Uri(configuration.WootricUrl);
         }
 
         public async Task<bool> UserIsEligibleForSurvey(EndUser endUser)
         {
             // This call uses an absolute URL, so the base address set in the constructor does not
             // apply to it.
-            var settings = await GetAsync<EligibilitySettings>($"https://eligibility.wootric.eu/eligible.json?account_token=YOUR_ACCOUNT_TOKEN&email={endUser.email}");
+            var settings = await GetAsync<EligibilitySettings>($"{_configuration.WootricEligibilityUrl}/eligible.json?account_token=YOUR_ACCOUNT_TOKEN&email={endUser.email}");
 
             return settings.eligible;
         }

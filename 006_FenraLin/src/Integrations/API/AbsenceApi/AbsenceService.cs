@@ -22,7 +22,7 @@ namespace FenraLin.Integrations.API.AbsenceApi
         private const string AbsenceTypeUrl = "{0}/{1}/{2}/absencetype/visibleforemployee";
         private const string AbsenceTypeAllUrl = "{0}/{1}/{2}/absencetype/getallavailableforemployee";
         private const string ProjectUrl = "{0}/{1}/{2}/project/withcodes";
-        private const string LocalUrl = "http://10.0.2.2:3000"; //local dev machine
+        private string LocalUrl => _configuration.LocalUrl; //local dev machine
 
         private readonly Configuration.IConfiguration _configuration;
         private int _userId;
@@ -38,7 +38,7 @@ namespace FenraLin.Integrations.API.AbsenceApi
 
         public Task<bool> CanConnect(bool isBgUser)
         {
-            const string ping = LocalUrl + "/ping";
+            var ping = LocalUrl + "/ping";
             
             return CanConnect(ping);
         }
