@@ -1,7 +1,6 @@
 using System.Linq;
 using Realms;
 using System.Reflection;
-using FenraLin.Database.Attributes;
 using FenraLin.Database.Extensions;
 
 namespace FenraLin.Database

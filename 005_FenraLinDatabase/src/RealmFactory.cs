@@ -130,7 +130,7 @@ namespace FenraLin.Database
 			return config;
 		}
 
-        public static Realms.Realm GetRealm(string optionalPath)
+        public static Realms.Realm GetRealm(string optionalPath = "")
 		{
 			var config = CreateConfig(optionalPath);
 

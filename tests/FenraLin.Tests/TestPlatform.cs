@@ -1,41 +1,15 @@
-using System;
-using System.Reflection;
-using Xamarin.Forms;
-using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.ConsoleHost;
 
 namespace FenraLin.Tests
 {
     /// <summary>
-    /// Just enough of a Xamarin.Forms platform for DependencyService: it lists the loaded
-    /// assemblies and runs main-thread work inline.
+    /// Starts Xamarin.Forms on the phone's stand-in, as the host does.
     /// </summary>
-    public class TestPlatform : DispatchProxy
+    public static class TestPlatform
     {
-        private static bool _initialized;
-
         public static void Init()
         {
-            if (!_initialized)
-            {
-                Device.PlatformServices = Create<IPlatformServices, TestPlatform>();
-                _initialized = true;
-            }
-        }
-
-        protected override object Invoke(MethodInfo targetMethod, object[] args)
-        {
-            switch (targetMethod.Name)
-            {
-                case "GetAssemblies":
-                    return AppDomain.CurrentDomain.GetAssemblies();
-                case "BeginInvokeOnMainThread":
-                    ((Action)args[0])();
-                    return null;
-                case "get_RuntimePlatform":
-                    return Device.Android;
-                default:
-                    throw new NotSupportedException(targetMethod.Name);
-            }
+            ConsolePlatform.Init();
         }
     }
 }

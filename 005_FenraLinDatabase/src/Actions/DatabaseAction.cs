@@ -5,6 +5,7 @@ using System.Linq;
 using FenraLin.Database.Extensions;
 using FenraLin.Database.Models;
 using FenraLin.Database.Models.Absence;
+using SyncActions = FenraLin.Database.Models.Enums.SyncAction;
 
 namespace FenraLin.Database.Actions
 {

@@ -3,7 +3,7 @@ using System.Reflection;
 using FenraLin.Database.Extensions;
 using FenraLin.Database.Models;
 using FenraLin.Database.Queries;
-using FenraLin.Utils;
+using FenraLin.Database.Models.Enums;
 using Newtonsoft.Json;
 using Realms;
 
@@ -42,9 +42,9 @@ namespace FenraLin.Database.Queries
         public IQueryable<Audit> AllNotHandledSyncFailed()
         {
             var methodName = MethodBase.GetCurrentMethod().GetClassAndName();
-            // Narrows the unhandled audits to those whose type is SyncFailed, compared through the
+            // Narrows the unhandled audits to those whose type is SyncError, compared through the
             // stored integer field.
-            return _realmProvider.Readonly(realm => realm.All<Audit>().Where(x => x.Handled == false && x._AuditType == (int)AuditType.SyncFailed), MuteProviderRequests, methodName);
+            return _realmProvider.Readonly(realm => realm.All<Audit>().Where(x => x.Handled == false && x._AuditType == (int)AuditType.SyncError), MuteProviderRequests, methodName);
         }
     }
 }

@@ -2,8 +2,7 @@ using System.Linq;
 using System.Reflection;
 using FenraLin.Database.Extensions;
 using FenraLin.Database.Models;
-using FenraLin.MobileApiSchema;
-using FenraLin.Utils;
+using FenraLin.Database.Models.Enums;
 using Realms;
 
 namespace FenraLin.Database.Queries

@@ -3,8 +3,7 @@ using System.Reflection;
 using FenraLin.Database.Extensions;
 using FenraLin.Database.Models;
 using FenraLin.Database.Models.Absence;
-using FenraLin.MobileApiSchema;
-using FenraLin.Utils;
+using FenraLin.Database.Models.Enums;
 using Realms;
 
 namespace FenraLin.Database.Queries

@@ -1,6 +1,6 @@
 using FenraLin.Database.Extensions;
 using FenraLin.Database.Models;
-using FenraLin.MobileApiSchema;
+using FenraLin.Database.Models.Enums;
 using Realms;
 using System.Linq;
 using System.Reflection;

@@ -2,8 +2,6 @@ using System.Linq;
 using System.Reflection;
 using FenraLin.Database.Extensions;
 using FenraLin.Database.Models;
-using FenraLin.MobileApiSchema;
-using FenraLin.Utils;
 using Realms;
 
 namespace FenraLin.Database.Queries

@@ -1,7 +1,5 @@
 using FenraLin.Database.Extensions;
 using FenraLin.Database.Models;
-using FenraLin.MobileApiSchema;
-using FenraLin.Utils;
 using Realms;
 
 namespace FenraLin.Database.Queries

@@ -1,5 +1,6 @@
 using FenraLin.Database.Extensions;
 using FenraLin.Database.Models;
+using FenraLin.Database.Models.Enums;
 using System.Linq;
 using System.Reflection;
 
@@ -30,7 +31,7 @@ namespace FenraLin.Database.Queries
             // filtered out here rather than missing from the database.
             return _realmProvider.Readonly<IQueryable<SalaryEntry>>(
                 realm => realm.All<SalaryEntry>()
-                .Where(x => x._SyncAction != (int)SyncAction.DELETE),
+                .Where(x => x._SyncAction != (int)SyncAction.Delete),
                 MuteProviderRequests, memberName);
         }
 
@@ -41,7 +42,7 @@ namespace FenraLin.Database.Queries
             // deletion.
             return _realmProvider.Readonly<IQueryable<SalaryEntry>>(
                 realm => realm.All<SalaryEntry>()
-                .Where(x => x._SyncStatus == (int)SyncStatus.FAILED),
+                .Where(x => x._SyncStatus == (int)SyncStatus.Failed),
                 MuteProviderRequests, memberName);
         }
 

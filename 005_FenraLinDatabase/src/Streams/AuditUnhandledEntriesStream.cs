@@ -27,9 +27,9 @@ namespace FenraLin.Database.Streams
         
         protected override void SubscribeToData(Realm realm)
         {
-            // Watches only SYNC_FAILED audits; marking one handled counts as a modification, which
+            // Watches only SyncError audits; marking one handled counts as a modification, which
             // triggers the reload that removes it from the list.
-            realm.All<Audit>().Where(x => x._AuditType == (int)Audit.AuditTypes.SYNC_FAILED).SubscribeForNotifications((sender, changes, error) =>
+            realm.All<Audit>().Where(x => x._AuditType == (int)Models.Enums.AuditType.SyncError).SubscribeForNotifications((sender, changes, error) =>
             {
                 if (error != null || changes == null) return;
                 if (changes.DeletedIndices.Any() || changes.InsertedIndices.Any() ||

@@ -5,6 +5,7 @@ using FenraLin.Database.Models.Enums;
 using Newtonsoft.Json;
 using Realms;
 using Xamarin.Forms.Internals;
+using PreserveAttribute = Realms.PreserveAttribute;
 
 namespace FenraLin.Database.Models.Absence
 {

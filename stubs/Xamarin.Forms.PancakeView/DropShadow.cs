@@ -1,0 +1,42 @@
+// Stand-in for Xamarin.Forms.PancakeView's drop shadow settings.
+namespace Xamarin.Forms.PancakeView
+{
+    public class DropShadow : BindableObject
+    {
+        public static readonly BindableProperty ColorProperty =
+            BindableProperty.Create(nameof(Color), typeof(Color), typeof(DropShadow), Color.Default);
+
+        public static readonly BindableProperty OpacityProperty =
+            BindableProperty.Create(nameof(Opacity), typeof(float), typeof(DropShadow), 0f);
+
+        public static readonly BindableProperty BlurRadiusProperty =
+            BindableProperty.Create(nameof(BlurRadius), typeof(float), typeof(DropShadow), 0f);
+
+        public static readonly BindableProperty OffsetProperty =
+            BindableProperty.Create(nameof(Offset), typeof(Point), typeof(DropShadow), default(Point));
+
+        public Color Color
+        {
+            get => (Color)GetValue(ColorProperty);
+            set => SetValue(ColorProperty, value);
+        }
+
+        public float Opacity
+        {
+            get => (float)GetValue(OpacityProperty);
+            set => SetValue(OpacityProperty, value);
+        }
+
+        public float BlurRadius
+        {
+            get => (float)GetValue(BlurRadiusProperty);
+            set => SetValue(BlurRadiusProperty, value);
+        }
+
+        public Point Offset
+        {
+            get => (Point)GetValue(OffsetProperty);
+            set => SetValue(OffsetProperty, value);
+        }
+    }
+}
