@@ -7,7 +7,10 @@ using DryIoc;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
+using FenraLin.Database;
 using FenraLin.Database.Actions;
+using FenraLin.Database.Models;
+using FenraLin.Database.Queries;
 using FenraLin.Helpers;
 using FenraLin.Integrations.HrApi;
 using FenraLin.Integrations.HrApi.Interfaces;
@@ -19,7 +22,7 @@ using FenraLin.Integrations.Wootric;
 using FenraLin.Interfaces;
 using FenraLin.Models;
 using FenraLin.Services;
-using FenraLin.Services.Model.MapboxRouteResult;
+using static FenraLin.Services.Model.MapboxRouteResult;
 using FenraLin.Views;
 using Newtonsoft.Json;
 using Prism;
@@ -38,7 +41,6 @@ using FenraLin.Extensions;
 
 namespace FenraLin
 {
-    [XamlFilePath("App.xaml")]
     public partial class App : PrismApplication
     {
         public static string AzureBackendUrl =
@@ -137,6 +139,16 @@ namespace FenraLin
             containerRegistry.RegisterForNavigation<SalarySelectionPage, SalaryTypeSelectionViewModel>();
             containerRegistry.RegisterForNavigation<CameraPermissionsPage, CameraPermissionsPageViewModel>();
             containerRegistry.RegisterForNavigation<QRScannerPage, QrScannerPageViewModel>();
+        }
+
+        /// <summary>
+        /// One database connection for the whole app, so the dispatcher hears every change the
+        /// actions write; the rest of the database classes are made as they are asked for.
+        /// </summary>
+        private void RegisterDatabase(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterSingleton<RealmProvider>();
+            containerRegistry.Register<Stream<SalaryType, SalaryTypeQuery>, SalaryTypeStream>();
         }
 
         private void RegisterServices(IContainerRegistry containerRegistry)

@@ -11,7 +11,7 @@ namespace FenraLin.Database
     /// </summary>
     public class SalaryTypeStream : Stream<SalaryType, SalaryTypeQuery>
     {
-        protected SalaryTypeStream(RealmProvider realmProvider, SalaryTypeQuery query) : base(realmProvider, query)
+        public SalaryTypeStream(RealmProvider realmProvider, SalaryTypeQuery query) : base(realmProvider, query)
         {
         }
     }

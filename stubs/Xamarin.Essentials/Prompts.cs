@@ -86,14 +86,32 @@ namespace Xamarin.Essentials
         {
         }
 
+        private static readonly Dictionary<Type, PermissionStatus> Answers = new Dictionary<Type, PermissionStatus>();
+
+        /// <summary>
+        /// The answer the host gave to the last request, or Unknown before any request.
+        /// </summary>
+        public static Task<PermissionStatus> CheckStatusAsync<TPermission>() where TPermission : BasePermission, new()
+        {
+            lock (Answers)
+            {
+                return Task.FromResult(Answers.TryGetValue(typeof(TPermission), out var status) ? status : PermissionStatus.Unknown);
+            }
+        }
+
         /// <summary>
         /// The host answers with a status name such as Granted; no answer, or one that names no
-        /// status, is Denied.
+        /// status, is Denied. The answer is kept, as the phone keeps it.
         /// </summary>
         public static async Task<PermissionStatus> RequestAsync<TPermission>() where TPermission : BasePermission, new()
         {
             var answer = await StandInHost.Ask($"Permission {typeof(TPermission).Name}: Granted or Denied").ConfigureAwait(false);
-            return Enum.TryParse(answer, true, out PermissionStatus status) ? status : PermissionStatus.Denied;
+            var status = Enum.TryParse(answer, true, out PermissionStatus parsed) ? parsed : PermissionStatus.Denied;
+            lock (Answers)
+            {
+                Answers[typeof(TPermission)] = status;
+            }
+            return status;
         }
     }
 

@@ -101,7 +101,7 @@ namespace FenraLin.Converters
 
                     // Invariant culture keeps a dot decimal separator so the trailing-zero
                     // trimming sees a consistent format.
-                    return HintToText(SalaryInputType.Quantity, displayInput.Duration.ToString(CultureInfo.InvariantCulture), description);
+                    return HintToText(SalaryInputType.Quantity, displayInput.Duration?.ToString(CultureInfo.InvariantCulture), description);
                 }
             }
             else

@@ -13,7 +13,7 @@ namespace FenraLin.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value is DisplayEntry entry) return SyncMode.None != entry.SyncAction;
+            if (value is DisplayEntry entry) return SyncAction.None != entry.SyncAction;
             return false;
         }
 

@@ -16,7 +16,7 @@ namespace FenraLin.Converters
         {
             if (value is DisplayEntry entry)
             {
-                var isInSyncMode = SyncMode.None != entry.SyncAction;
+                var isInSyncMode = SyncAction.None != entry.SyncAction;
                 var hasFailedSync = SyncStatus.HasFailed == entry.SyncStatus;
 
                 if (isInSyncMode) return ImageFileName.StatusSyncing;

@@ -20,7 +20,7 @@ namespace FenraLin.Converters
         {
             if (value is DisplayEntry entry)
             {
-                var isInSyncMode = SyncMode.None != entry.SyncAction;
+                var isInSyncMode = SyncAction.None != entry.SyncAction;
                 var hasFailedSync = SyncStatus.HasFailed == entry.SyncStatus;
 
                 if (isInSyncMode) return TranslateProvider.TokenToText("Converter.Sync", "Synkroniserer..");

@@ -3,17 +3,17 @@ using FenraLin.Extensions;
 
 namespace FenraLin.Helpers
 {
-    public class DisplayHelper
+    public static class DisplayHelper
     {
         /// <summary>
         /// G29 drops trailing zeros, so 1.500 becomes "1.5" and 2.00 becomes "2".
         /// </summary>
-        public static String RemoveTrailingZerosFromNumericValue(String value)
+        public static String RemoveTrailingZerosFromNumericValue(this String value)
         {
             return value.GetAsDecimal().ToString("G29");
         }
 
-        public static String RemoveTrailingZerosFromNumericValue(Decimal value)
+        public static String RemoveTrailingZerosFromNumericValue(this Decimal value)
         {
             return value.ToString("G29");
         }
@@ -22,12 +22,12 @@ namespace FenraLin.Helpers
         /// For double and float, G29 asks for more digits than the type holds, so rounding noise
         /// can show up, for example 0.1f printing as 0.100000001.
         /// </summary>
-        public static String RemoveTrailingZerosFromNumericValue(Double value)
+        public static String RemoveTrailingZerosFromNumericValue(this Double value)
         {
             return value.ToString("G29");
         }
 
-        public static String RemoveTrailingZerosFromNumericValue(Single value)
+        public static String RemoveTrailingZerosFromNumericValue(this Single value)
         {
             return value.ToString("G29");
         }

@@ -14,6 +14,9 @@ namespace FenraLin.Interfaces
         /// </summary>
         None,
         Fail,
-        Success
+        Success,
+        // The biometric service names these outcomes so: a cancelled check is no outcome.
+        Cancel = None,
+        Failed = Fail
     }
 }

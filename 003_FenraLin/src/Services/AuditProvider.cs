@@ -34,7 +34,7 @@ namespace FenraLin.Services
         /// With isConsoleOnly set, nothing goes to App Center; the console line is always written.
         /// A given exception is sent as an error, otherwise an event named after the group is sent.
         /// </summary>
-        public void Log(string group, string description, bool isConsoleOnly, Exception ex = null)
+        public void Log(string group, string description, bool isConsoleOnly = false, Exception ex = null)
         {
             var properties = new Dictionary<string, string>();
 

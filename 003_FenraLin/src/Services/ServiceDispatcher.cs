@@ -16,6 +16,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using FenraLin.Extensions;
+using FenraLin.Database.Extensions;
 using FenraLin.Database.Models;
 using FenraLin.Database.Models.Absence;
 using FenraLin.Models;
@@ -23,6 +24,7 @@ using FenraLin.Services.Dispatcher;
 using FenraLin.Integrations.RequestProvider;
 using FenraLin.Services.Dispatcher.Builders;
 using FenraLin.Database.Actions;
+using EmployeeSalaryType = FenraLin.Database.Models.EmployeeSalaryType;
 using System.Reactive.Linq;
 using System.Reactive.Disposables;
 
@@ -648,15 +650,15 @@ namespace FenraLin.Services
 
                         // Only types with amount or units enabled are kept. When both are enabled,
                         // the type is stored as Amount.
-                        if ((dto.Options.HasAmount == SalaryCodeFieldOption.Enabled || dto.Options.HasUnits == SalaryCodeFieldOption.Enabled))
+                        if ((dto.Options.HasAmount != SalaryCodeFieldOption.Forbidden || dto.Options.HasUnits != SalaryCodeFieldOption.Forbidden))
                         {
                             var salaryType = new SalaryType
                             {
                                 Code = dto.Code,
                                 Name = dto.Description,
                                 LastUpdated = now,
-                                ResourceType = dto.Options.HasAmount == SalaryCodeFieldOption.Enabled ? ResourceType.Amount :
-                                    dto.Options.HasUnits == SalaryCodeFieldOption.Enabled ? ResourceType.Hours : ResourceType.None
+                                ResourceType = dto.Options.HasAmount != SalaryCodeFieldOption.Forbidden ? ResourceType.Amount :
+                                    dto.Options.HasUnits != SalaryCodeFieldOption.Forbidden ? ResourceType.Hours : ResourceType.None
                             };
                             // Code 9011 is stored as Both whatever its options say.
                             if ((salaryType.Code.Equals(9011))) salaryType.ResourceType = ResourceType.Both;
@@ -987,7 +989,7 @@ namespace FenraLin.Services
                     Code = dto.Code,
                     Name = dto.Description,
                     LastUpdated = now,
-                    ResourceType = dto.Options.HasAmount == SalaryCodeFieldOption.Enabled ? ResourceType.Amount : ResourceType.Units
+                    ResourceType = dto.Options.HasAmount != SalaryCodeFieldOption.Forbidden ? ResourceType.Amount : ResourceType.Units
                 };
 
                 var id = realm.All<EmployeeSalaryType>().FirstOrDefault(x => x.Code == salaryType.Code)?.Id;

@@ -7,6 +7,8 @@ using FenraLin.Database;
 using FenraLin.Integrations.Wootric;
 using FenraLin.Integrations.Wootric.Entities;
 using Xamarin.Essentials;
+using FenraLin.UserControls.Dialog;
+using Rg.Plugins.Popup.Services;
 
 namespace FenraLin.Services
 {
@@ -23,6 +25,7 @@ namespace FenraLin.Services
             _service = service;
             _session = session;
             _realmProvider = realmProvider;
+            DisplayFeedbackPopup = new DelegateCommand(async () => await PopupNavigation.Instance.PushAsync(new WootricFeedbackPopup()));
 
             _realmProvider.RequestListener.ObserveOn(SynchronizationContext.Current).Subscribe(OnRequest);
         }

@@ -35,7 +35,7 @@ namespace FenraLin.UserControls
                 propertyChanged: HandleShadowOpacityChanged);
 
         public static BindableProperty TextProperty =
-            BindableProperty.Create(nameof(Text), typeof(string), typeof(ExtButton), "", BindingMode.TwoWay,
+            BindableProperty.Create(nameof(Text), typeof(string), typeof(ExtButton), "", BindingMode.OneWay,
                 propertyChanged: HandleTextChanged);
 
         public static BindableProperty TextColorProperty =
@@ -54,7 +54,7 @@ namespace FenraLin.UserControls
         /// Defaults to true, so an unset button keeps the XAML opacity of 1 and takes input.
         /// </summary>
         public static BindableProperty IsActiveProperty =
-            BindableProperty.Create(nameof(IsActive), typeof(bool), typeof(ExtButton), true, BindingMode.TwoWay, propertyChanged: IsActiveChanged);
+            BindableProperty.Create(nameof(IsActive), typeof(bool), typeof(ExtButton), true, BindingMode.OneWay, propertyChanged: IsActiveChanged);
 
         public ICommand Command
         {

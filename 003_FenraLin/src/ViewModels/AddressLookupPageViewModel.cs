@@ -11,7 +11,7 @@ using FenraLin.Helpers;
 using FenraLin.Interfaces;
 using FenraLin.Integrations.MapBox.Model;
 using FenraLin.Services;
-using FenraLin.Services.Model.MapboxRouteResult;
+using static FenraLin.Services.Model.MapboxRouteResult;
 using Prism.Navigation;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

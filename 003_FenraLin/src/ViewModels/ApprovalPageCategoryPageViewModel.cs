@@ -6,6 +6,7 @@ using FenraLin.Database.Actions;
 using FenraLin.Database.Models;
 using FenraLin.Database.Models.Enums;
 using FenraLin.Extensions;
+using FenraLin.Database.Extensions;
 using FenraLin.Database.Streams;
 using FenraLin.Helpers;
 using FenraLin.Models;

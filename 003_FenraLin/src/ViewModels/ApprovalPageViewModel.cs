@@ -7,6 +7,7 @@ using FenraLin.Database.Models;
 using FenraLin.Models;
 using FenraLin.Database.Streams;
 using FenraLin.Extensions;
+using FenraLin.Database.Extensions;
 using FenraLin.Helpers;
 using FenraLin.Services;
 using FenraLin.ViewModels.Base;

@@ -10,6 +10,7 @@ using FenraLin.Database.Models;
 using FenraLin.Database.Models.Enums;
 using FenraLin.Database.Streams;
 using FenraLin.Extensions;
+using FenraLin.Database.Extensions;
 using FenraLin.Helpers;
 using FenraLin.Interfaces;
 using FenraLin.ViewModels.Base;

@@ -6,7 +6,7 @@ using FenraLin.Database.Models.Enums;
 using FenraLin.Database.Queries;
 using FenraLin.Database.Streams;
 using FenraLin.Extensions;
-using FenraLin.Handlers;
+using FenraLin.Database.Extensions;
 using FenraLin.Helpers;
 using FenraLin.Interfaces;
 using FenraLin.Models;
@@ -283,7 +283,7 @@ namespace FenraLin.ViewModels
                                     ResourceType.Amount => "Beløb",
                                     _ => masterElement.Name
                                 },
-                                Value = masterElement.Duration.RemoveTrailingZerosFromNumericValue(),
+                                Value = masterElement.Duration?.RemoveTrailingZerosFromNumericValue(),
                                 Type = SalaryInputType.Information,
                             });
                         }

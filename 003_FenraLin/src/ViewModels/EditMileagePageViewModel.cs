@@ -6,7 +6,7 @@ using FenraLin.Helpers;
 using FenraLin.Interfaces;
 using FenraLin.Integrations.MapBox.Model;
 using FenraLin.Services;
-using FenraLin.Services.Model.MapboxRouteResult;
+using static FenraLin.Services.Model.MapboxRouteResult;
 using FenraLin.ViewModels.Base;
 using Prism.Commands;
 using Prism.Navigation;

@@ -132,6 +132,11 @@ namespace FenraLin.ViewModels
 
         private static NavigationHelper _navigationHelper;
 
+        /// <summary>
+        /// The lookup's answer: the type's code and name, and whether it is registered in hours.
+        /// </summary>
+        private (int, string, bool) DeconstructSelectedType => (SelectedType?.Code ?? 0, SelectedType?.Name, SelectedType?.TimeUnit == ResourceType.Hours);
+
         private async void SelectAndGoBack()
         {
             _tcs?.TrySetResult(DeconstructSelectedType);

@@ -1,9 +1,5 @@
 using DynamicData.Binding;
-using FenraLin.Configurations.Database;
 using FenraLin.Database;
-using FenraLin.Database.Adapters;
-using FenraLin.Database.Factories;
-using FenraLin.Database.ListGrouping;
 using FenraLin.Database.Models;
 using FenraLin.Database.Models.Enums;
 using FenraLin.Database.Queries;
@@ -142,6 +138,11 @@ namespace FenraLin.ViewModels
             };
             return await _tcs.Task;
         }
+
+        /// <summary>
+        /// The lookup's answer: the type's code and name, and whether it is registered in hours.
+        /// </summary>
+        private (int, string, bool) DeconstructSelectedType => (SelectedType?.Code ?? 0, SelectedType?.Name, SelectedType?.ResourceType == ResourceType.Hours);
 
         private async void OnReturn()
         {

@@ -4,6 +4,7 @@ using FenraLin.Database.Models;
 using FenraLin.Database.Models.Enums;
 using FenraLin.Database.Streams;
 using FenraLin.Extensions;
+using FenraLin.Database.Extensions;
 using FenraLin.Helpers;
 using FenraLin.ViewModels.Base;
 using Prism.AppModel;

@@ -43,6 +43,20 @@ namespace FenraLin.ViewModels
             CloseCommand = new DelegateCommand(OnClose);
         }
 
+        /// <summary>
+        /// Called once the popup has slid in; the popup needs nothing then.
+        /// </summary>
+        public void OnAppearing()
+        {
+        }
+
+        /// <summary>
+        /// Called once the popup has slid out; the popup needs nothing then.
+        /// </summary>
+        public void OnDisappearing()
+        {
+        }
+
         private async void OnSubmit()
         {
             // Rating is cast directly, so submitting before a rating is chosen throws.

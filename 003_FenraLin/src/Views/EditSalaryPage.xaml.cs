@@ -9,11 +9,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static FenraLin.Data.Models.SalaryModels;
 
 namespace FenraLin.Views
 {
-    [XamlFilePath("Views/EditSalaryPage.xaml")]
     public partial class EditSalaryPage : ValidatedPage
     {
         /// <summary>

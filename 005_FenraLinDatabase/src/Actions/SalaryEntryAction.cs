@@ -67,7 +67,7 @@ namespace FenraLin.Database.Actions
 				return true;
 			}, MuteProviderRequests, "SalaryEntry.Delete");
 
-		public bool Save(SalaryEntry record, string groupId, int projectId = -1)
+		public bool Save(SalaryEntry record, string groupId = null, int projectId = -1)
 		{
 			if (record == null)
 				return false;

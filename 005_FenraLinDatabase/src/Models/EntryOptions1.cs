@@ -12,7 +12,16 @@ namespace FenraLin.Database.Models
         Salary,
         EmployeeSalary,
         EmployeeAbsence,
-        EmployeeRegistrations
+        EmployeeRegistrations,
+        // The pages and converters name the same kinds otherwise.
+        General = All,
+        ShiftPlan = All,
+        RegularAbsence = Vacation,
+        SickLeave = Sickness,
+        SicknessAbsence = Sickness,
+        Self = EmployeeSalary,
+        SalaryAccount = EmployeeRegistrations,
+        EmployeeSalaryAndAbsence = EmployeeRegistrations
     }
 
     //Indicates the the action to be taken on update

@@ -45,7 +45,8 @@ namespace Prism.Navigation
             try
             {
                 Track();
-                var pageTypes = name.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Select(PageType).ToList();
+                var segments = name.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+                var pageTypes = segments.Select(segment => PageType(segment.Split('?')[0])).ToList();
                 if (pageTypes.Count == 0)
                 {
                     throw new ArgumentException($"'{name}' names no page.", nameof(name));
@@ -60,9 +61,13 @@ namespace Prism.Navigation
                 var oldMainPage = _application.MainPage;
                 var oldModals = ModalStack().ToList();
                 var created = new List<Page>();
-                foreach (var pageType in pageTypes)
+                for (var index = 0; index < pageTypes.Count; index++)
                 {
-                    var page = CreatePage(pageType);
+                    var page = CreatePage(pageTypes[index]);
+                    foreach (var tab in TabNames(segments[index]))
+                    {
+                        ((TabbedPage)page).Children.Add(CreatePage(PageType(tab)));
+                    }
                     await InitializeAsync(page, parameters);
                     if (created.Count == 0 && absolute)
                     {
@@ -177,6 +182,19 @@ namespace Prism.Navigation
                 throw new InvalidOperationException($"No page is registered for navigation under the name '{name}'.");
             }
             return pageType;
+        }
+
+        /// <summary>
+        /// The pages a segment such as "MainTabbedPage?createTab=OverviewPage&amp;createTab=MenuPage"
+        /// asks to be made as tabs of the tabbed page it names.
+        /// </summary>
+        private static IEnumerable<string> TabNames(string segment)
+        {
+            var query = segment.Split('?');
+            return query.Length < 2 ? Enumerable.Empty<string>() : query[1].Split('&')
+                .Select(pair => pair.Split('='))
+                .Where(pair => pair.Length == 2 && pair[0] == "createTab")
+                .Select(pair => pair[1]);
         }
 
         private Page CreatePage(Type pageType)

@@ -7,9 +7,9 @@ namespace FenraLin.Services.Dispatcher
 	/// Builds the upload payload for a stored file, attributing it to the employee in the current
 	/// session.
 	/// </summary>
-	public class PostFileExtensions
+	public static class PostFileExtensions
 	{
-		public static PostFileAttachment CopyFrom(FileAttachment entry, Session session)
+		public static PostFileAttachment CopyFrom(this FileAttachment entry, Session session)
 		{
 			var returnValue = new PostFileAttachment()
 			{

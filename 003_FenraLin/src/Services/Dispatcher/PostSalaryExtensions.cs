@@ -9,14 +9,14 @@ using Realms;
 
 namespace FenraLin.Services.Dispatcher
 {
-    public class PostSalaryExtensions
+    public static class PostSalaryExtensions
     {
         /// <summary>
         /// UpdatedDate is the moment of conversion on the device clock, not the entry's own update
         /// time. The uint casts of fileId and SalaryId wrap negative values rather than throw,
         /// unless a checked context is in effect.
         /// </summary>
-        public static PostSalaryRegistration CopyFrom(SalaryEntry entry, int? fileId = null)
+        public static PostSalaryRegistration CopyFrom(this SalaryEntry entry, int? fileId = null)
         {
             var now = DateTime.Now;
 
@@ -45,10 +45,11 @@ namespace FenraLin.Services.Dispatcher
         {
             switch (type.ResourceType)
             {
-                // Time and currency both map to the Time element type, so the back end cannot tell
-                // them apart by element type.
+                // Time, currency and amounts all map to the Time element type, so the back end
+                // cannot tell them apart by element type.
                 case ResourceType.Time:
                 case ResourceType.Currency:
+                case ResourceType.Amount:
                     return new PostSalaryRegistrationElement
                     {
                         SalaryRegistrationElementType = SalaryRegistrationElementType.Time.ToString(),

@@ -7,6 +7,7 @@ using System.Reactive.Disposables;
 using System.Threading;
 using System.Reactive.Linq;
 using FenraLin.Extensions;
+using FenraLin.Database.Extensions;
 
 namespace FenraLin.ViewModels.Base
 {

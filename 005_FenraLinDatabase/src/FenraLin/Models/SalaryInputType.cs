@@ -15,6 +15,12 @@ namespace FenraLin.Models
 		EmployerPensionProcent = 7,
 		Basis = 8,
 		Total = 9,
-		Year = 10
+		Year = 10,
+		// The approval pages name the same inputs otherwise.
+		Information = Unknown,
+		Input = Unknown,
+		Quantity = Units,
+		Buffer = Amount,
+		OverrideAmount = Total
 	}
 }

@@ -11,6 +11,15 @@ namespace FenraLin.Database.Models.Enums
         LeaveOfAbsence = 3,
         Sickness = 4,
         CompanyAbsence = 5,
+        // The absence code tables and the pages name the same groups otherwise.
+        VacationPaid = Vacation,
+        Unpaid = LeaveOfAbsence,
+        SickLeave = Sickness,
+        Health = Sickness,
+        Other = CompanyAbsence,
+        RequireOnlineCheck = CompanyAbsence,
+        Holiday = 6,
+        Care = 7,
     }
 
     /// <summary>
@@ -35,7 +44,15 @@ namespace FenraLin.Database.Models.Enums
         Approved = 0,
         Pending = 1,
         Rejected = 2,
-        Processed = 3
+        Processed = 3,
+        // The pages and the sync name the same states otherwise.
+        Created = Pending,
+        AwaitingApproval = Pending,
+        Unhandled = Pending,
+        Disapproved = Rejected,
+        Closed = Processed,
+        WaitingForEmployee = 4,
+        DeclinedByApprover = 5
     }
 
 // Balance Unit enum (Days and Hours)
@@ -54,7 +71,21 @@ namespace FenraLin.Database.Models.Enums
         Day = 2,
         Kilometers = 3,
         Currency = 4,
-        Amount = 5 
+        Amount = 5,
+        // The pages, converters and the sync name the same units otherwise.
+        None = Undefined,
+        Hours = Hour,
+        Hourly = Hour,
+        Timer = Hour,
+        Time = Hour,
+        Units = Hour,
+        Days = Day,
+        Daily = Day,
+        AllDay = Day,
+        Km = Kilometers,
+        Count = Kilometers,
+        Both = Kilometers,
+        Coverage = Currency
     }
 
 // RealTime Data Models ENUM types
@@ -78,7 +109,13 @@ namespace FenraLin.Database.Models.Enums
         /// these values.
         /// </summary>
         PreviousYears = 98,
-        CurrentYear =99
+        CurrentYear =99,
+        // The balance pages and the sync name the same sub-balances otherwise: a balance's
+        // current period is what was earned in previous years, its next period the current year.
+        NotProcessed = SimulatedHoliday,
+        PreviousYear = PreviousYears,
+        CurrentPeriod = PreviousYears,
+        NextPeriod = CurrentYear
     }
 
 // Sync action enum (Create, Update, Delete) as used by actions
@@ -95,7 +132,17 @@ namespace FenraLin.Database.Models.Enums
     {
         None,
         Success,
-        Failed
+        Failed,
+        // The sync and the converters name the same states otherwise; HasSynced, which the
+        // converters check first, is a state of its own.
+        NotSynced = None,
+        IsSyncing = None,
+        Synced = Success,
+        Synchronized = Success,
+        Received = Success,
+        SyncFailed = Failed,
+        HasFailed = Failed,
+        HasSynced = 3
     }
 
 // Global Audit flag
@@ -109,5 +156,9 @@ namespace FenraLin.Database.Models.Enums
         /// SyncError is fixed at 10, so entries added before it must not grow past 9.
         /// </summary>
         SyncError = 10,
+        // The sync names the same kinds otherwise.
+        SyncFailure = SyncError,
+        SyncEntryFailed = SyncError,
+        UploadFailure = ApiFail,
     }
 }

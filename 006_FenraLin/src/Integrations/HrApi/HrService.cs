@@ -4,6 +4,8 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using FenraLin.Configuration;
+using FenraLin.Database.Models;
+using FenraLin.Database.Models.Absence;
 using FenraLin.Integrations.HrApi.Entities.API;
 using FenraLin.Integrations.HrApi.Interfaces;
 using FenraLin.Integrations.RequestProvider;
@@ -103,6 +105,22 @@ namespace FenraLin.Integrations.HrApi
         {
             _securityToken = token;
             return GetAsync<List<AbsenceRegistrationDataExtended>>($"{GetUrl(OrganisationUrl, organisationId, 0, isBgUser)}/approvals/absenceregistrations?employeeId={employeeId}");
+        }
+
+        /// <summary>
+        /// Sends the leader's decision on an employee's salary registration: the stored entry, with
+        /// its approval status and rejection comment, as the HR API reads it.
+        /// </summary>
+        public Task<SalaryRegistration> UpdateSalaryRegistration(int organisationId, int employeeId, string token, EmployeeSalaryEntry entry, bool isBgUser)
+        {
+            _securityToken = token;
+            return PutAsync<SalaryRegistration>($"{GetUrl(OrganisationUrl, organisationId, employeeId, isBgUser)}/approvals/salaryregistrations/{entry.GroupId}", entry);
+        }
+
+        public Task<AbsenceRegistrationDTO> UpdateAbsenceRegistration(int organisationId, int employeeId, string token, EmployeeAbsenceEntry entry, bool isBgUser)
+        {
+            _securityToken = token;
+            return PutAsync<AbsenceRegistrationDTO>($"{GetUrl(OrganisationUrl, organisationId, employeeId, isBgUser)}/approvals/absenceregistrations/{entry.GroupId}", entry);
         }
 
         public Task<ApiGetFileAttachment> GetFile(string token, GetFileAttachment file, bool isBgUser)

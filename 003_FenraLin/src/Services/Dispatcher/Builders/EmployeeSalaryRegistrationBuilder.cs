@@ -1,5 +1,7 @@
 using FenraLin.Database.Models;
 using FenraLin.Database.Models.Enums;
+using FenraLin.Database.Utils;
+using FenraLin.Models;
 using FenraLin.Integrations.HrApi.Entities.API;
 using Realms;
 
@@ -67,7 +69,7 @@ namespace FenraLin.Services.Dispatcher.Builders
                 {
                     ServiceAgencyId = (int) element.ServiceAgencyId!.Value,
                     Value = element.Value,
-                    ElementType = element.SalaryRegistrationElementType!.Value,
+                    ElementType = (SalaryInputType)element.SalaryRegistrationElementType!.Value,
                     Description = element.SalaryItemElementDescription,
                     GroupId = element.Id
                 });
@@ -81,7 +83,7 @@ namespace FenraLin.Services.Dispatcher.Builders
             return this;
         }
         
-        public EmployeeSalaryRegistrationBuilder WithType(EmployeeSalaryType type)
+        public EmployeeSalaryRegistrationBuilder WithType(Database.Models.EmployeeSalaryType type)
         {
             _result.SalaryType = type;
 

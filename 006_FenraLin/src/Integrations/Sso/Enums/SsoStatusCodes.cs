@@ -10,6 +10,8 @@ namespace FenraLin.Integrations.Sso.Enums
         ServiceUnavailable = 2,
         NotFound = 3,
         InvalidCode = 4,
-        InvalidToken = 5
+        InvalidToken = 5,
+        // The login page reads a success under this name.
+        Status0K = Success
     }
 }

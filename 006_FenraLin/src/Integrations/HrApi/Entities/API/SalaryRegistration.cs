@@ -27,7 +27,11 @@ namespace FenraLin.Integrations.HrApi.Entities.API
         EmployerPensionProcent = 7,
         Basis = 8,
         Total = 9,
-        Year = 10
+        Year = 10,
+        // The app posts and reads its registered values under these names.
+        Quantity = Units,
+        Time = Units,
+        Count = Units
     }
 
     /// <summary>
@@ -41,5 +45,7 @@ namespace FenraLin.Integrations.HrApi.Entities.API
         [DescriptionAttribute("PERSONLIG SATS")] PersonalRate = 2,
         [DescriptionAttribute("VARIABEL")] Variable = 3,
         [DescriptionAttribute("VARIABELEFTREG")] VariableEfterReg = 4,
+        // What the app registers itself.
+        Recorded = VariableEfterReg,
     }
 }
