@@ -19,7 +19,11 @@ namespace FenraLin.Host
                 Xamarin.Essentials.StandInHost.AppDataDirectory = args[1];
             }
 
-            var screen = new ConsoleScreen(Console.In, Console.Out);
+            // What the app writes to the console is the phone's device log; it goes to standard
+            // error, so that standard output holds the screen alone.
+            var screenOutput = Console.Out;
+            Console.SetOut(Console.Error);
+            var screen = new ConsoleScreen(Console.In, screenOutput);
             var app = await Start(screen);
             screen.UnknownCommand += line =>
             {

@@ -82,10 +82,10 @@ namespace FenraLin.ViewModels
 
         protected override void LoadAllRules()
         {
-            AddRuleToProperty("Password not entered", () => !string.IsNullOrEmpty(Password));
-            AddRuleToProperty("Username not entered", () => !string.IsNullOrEmpty(Username));
-            AddRuleToProperty("CVR not entered", () => !string.IsNullOrEmpty(Cvr));
-            AddRuleToProperty("Pincode not entered", () => !string.IsNullOrEmpty(PinCode));
+            AddRuleToProperty("Password not entered", () => !string.IsNullOrEmpty(Password), nameof(Password));
+            AddRuleToProperty("Username not entered", () => !string.IsNullOrEmpty(Username), nameof(Username));
+            AddRuleToProperty("CVR not entered", () => !string.IsNullOrEmpty(Cvr), nameof(Cvr));
+            AddRuleToProperty("Pincode not entered", () => !string.IsNullOrEmpty(PinCode), nameof(PinCode));
         }
 
         private bool CanSubmitCredentials()
@@ -240,6 +240,7 @@ namespace FenraLin.ViewModels
             set
             {
                 SetProperty(ref _pincode, value);
+                ExecuteAllRulesOnProperty(nameof(PinCode));
             }
         }
 
@@ -249,6 +250,7 @@ namespace FenraLin.ViewModels
             set
             {
                 SetProperty(ref _cvr, value);
+                ExecuteAllRulesOnProperty(nameof(Cvr));
             }
         }
 
@@ -258,6 +260,7 @@ namespace FenraLin.ViewModels
             set
             {
                 SetProperty(ref _username, value);
+                ExecuteAllRulesOnProperty(nameof(Username));
             }
         }
 
@@ -267,6 +270,7 @@ namespace FenraLin.ViewModels
             set
             {
                 SetProperty(ref _password, value);
+                ExecuteAllRulesOnProperty(nameof(Password));
             }
         }
     }

@@ -5,16 +5,12 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
-using FenraLin.Interfaces;
-using Prism;
-using Prism.Ioc;
 using Prism.Mvvm;
 using Prism.Navigation;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.ConsoleHost;
 using Xunit;
-using ZXing;
 
 namespace FenraLin.Tests.Views
 {
@@ -48,7 +44,7 @@ namespace FenraLin.Tests.Views
             TestPlatform.Init();
             var failures = await ConsolePlatform.InvokeAsync(() =>
             {
-                new App(new DevicePlatform());
+                new App(new FenraLin.Android.AndroidInitializer());
                 var pages = RegisteredPages();
                 Assert.Contains(typeof(FenraLin.Views.OverviewPage), pages.Values);
                 return pages.SelectMany(pair => Check(pair.Key, pair.Value)).ToList();
@@ -119,41 +115,5 @@ namespace FenraLin.Tests.Views
             typeof(INavigationService).Assembly.GetType(typeName, true)
                 .GetField(fieldName, BindingFlags.NonPublic | BindingFlags.Static)
                 .GetValue(null);
-
-        /// <summary>
-        /// The phone services the Android head registers, as a phone without translations,
-        /// biometrics, notifications or native pages has them.
-        /// </summary>
-        private sealed class DevicePlatform : IPlatformInitializer, ITranslationProvider, ILanguageService, IBiometricService, INotificationManager, INativePages
-        {
-            public event EventHandler NotificationReceived;
-
-            public void RegisterTypes(IContainerRegistry containerRegistry)
-            {
-                containerRegistry.RegisterInstance<ITranslationProvider>(this);
-                containerRegistry.RegisterInstance<ILanguageService>(this);
-                containerRegistry.RegisterInstance<IBiometricService>(this);
-                containerRegistry.RegisterInstance<INotificationManager>(this);
-                containerRegistry.RegisterInstance<INativePages>(this);
-            }
-
-            public string TokenToText(string token, string defaultText) => defaultText;
-
-            public string GetCurrentLanguage() => "da";
-
-            public Task<BiometricResult> Authenticate() => Task.FromResult(BiometricResult.None);
-
-            public void Initialize()
-            {
-            }
-
-            public void SendNotification(string title, string message, DateTime? notifyTime = null)
-            {
-            }
-
-            public void ReceiveNotification(string title, string message) => NotificationReceived?.Invoke(this, EventArgs.Empty);
-
-            public Task<Result> StartActivityInAndroid() => Task.FromResult<Result>(null);
-        }
     }
 }
