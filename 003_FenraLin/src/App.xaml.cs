@@ -39,6 +39,8 @@ using FenraLin.UserControls;
 using FenraLin.Configuration;
 using FenraLin.Extensions;
 
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
+
 namespace FenraLin
 {
     public partial class App : PrismApplication

@@ -1,5 +1,6 @@
 // Stand-in for the company's absence API: the signed-in user's HR users, absence types, projects,
-// and the employee's absence groups (list, post or update, delete), kept in the shared store.
+// and the employee's absence groups (list, post or update, delete), kept in the shared store; an
+// absence that takes more than is left this year of its entitlement is refused.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -119,6 +120,10 @@ namespace FenraLin.Servers
                 if (type == null || !type.IsEnabled) return State.Problem(400, "Unknown absence type");
                 var project = string.IsNullOrEmpty(posted.ProjectId) ? null : state.Seed.Projects.FirstOrDefault(p => p.ProjectNumber == posted.ProjectId);
                 if (!string.IsNullOrEmpty(posted.ProjectId) && project == null) return State.Problem(400, "Unknown project");
+                var entitlement = state.Seed.Entitlements.FirstOrDefault(e => e.Codes.Contains(type.Code));
+                lock (state)
+                    if (entitlement != null && posted.StartDate.Year == DateTime.Today.Year && posted.Duration > state.Remaining(emp, entitlement, posted.GroupId))
+                        return State.Problem(400, $"Not enough {entitlement.Name} left this year");
 
                 var now = DateTime.Now;
                 var registrations = posted.Registrations?.Count > 0 ? posted.Registrations

@@ -1,6 +1,6 @@
 // Stand-in for the company's HR API: real-time balances, payroll status, salary types, salary
-// registrations and files of the employee, and the leader's approval lists and decisions, all over
-// the shared store.
+// registrations and files of the employee, and the leader's approval lists (what still awaits a
+// decision) and decisions, all over the shared store.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -154,7 +154,7 @@ namespace FenraLin.Servers
                 if (!leader.IsLeader || leader.OrganisationId != org) return State.Problem(403, "Not a leader of this organisation");
                 lock (state)
                     return Results.Json(state.Salaries
-                        .Where(r => state.Approves(leader, r.EmployeeId, r.OrganisationId) && (employeeId == 0 || r.EmployeeId == employeeId))
+                        .Where(r => r.ApprovalStatus == State.Pending && state.Approves(leader, r.EmployeeId, r.OrganisationId) && (employeeId == 0 || r.EmployeeId == employeeId))
                         .Select(r =>
                         {
                             var employee = state.Employee(r.EmployeeId);
@@ -168,7 +168,7 @@ namespace FenraLin.Servers
                 if (!leader.IsLeader || leader.OrganisationId != org) return State.Problem(403, "Not a leader of this organisation");
                 lock (state)
                     return Results.Json(state.Absences
-                        .Where(g => state.Approves(leader, g.EmployeeId, g.OrganisationId) && (employeeId == 0 || g.EmployeeId == employeeId))
+                        .Where(g => State.Status(g) == "Pending" && state.Approves(leader, g.EmployeeId, g.OrganisationId) && (employeeId == 0 || g.EmployeeId == employeeId))
                         .Select(g =>
                         {
                             var employee = state.Employee(g.EmployeeId);

@@ -208,6 +208,14 @@ namespace FenraLin.Servers
         };
 
         /// <summary>
+        /// What is left this year of an entitlement after the employee's absences under its codes
+        /// (not rejected), leaving out the group being replaced.
+        /// </summary>
+        public decimal Remaining(int employeeId, SeedEntitlement entitlement, string replacedGroupId) =>
+            entitlement.Amount - Absences.Where(g => g.EmployeeId == employeeId && g.GroupId != replacedGroupId && Status(g) != "Rejected"
+                && g.StartDate.Year == DateTime.Today.Year && entitlement.Codes.Contains(g.Code)).Sum(g => g.Duration);
+
+        /// <summary>
         /// The real-time balances: each seed entitlement for this year less the absences registered
         /// (and not rejected) this year under its codes; planned is the part that lies ahead.
         /// </summary>

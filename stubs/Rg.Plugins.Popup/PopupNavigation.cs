@@ -1,6 +1,8 @@
 // Stand-in for Rg.Plugins.Popup's PopupNavigation: a popup is shown by pushing it modally on the
 // application's current main page and closed by popping it off again, so whatever shows the top
 // modal page shows the popup. The popup stack is the popups among those modal pages, bottom first.
+// Popups lie over the whole app rather than over one page, so those still open are shown again
+// over a new main page (replacing it drops the modal pages).
 // The page's appearing and disappearing animation hooks run around the push and the pop; nothing is
 // animated.
 using System;
@@ -16,6 +18,9 @@ namespace Rg.Plugins.Popup.Services
     {
         public static PopupNavigation Instance { get; } = new PopupNavigation();
 
+        private readonly List<PopupPage> _open = new List<PopupPage>();
+        private Application _application;
+
         private PopupNavigation()
         {
         }
@@ -27,6 +32,8 @@ namespace Rg.Plugins.Popup.Services
 
         public async Task PushAsync(PopupPage page, bool animate = true)
         {
+            KeepOverMainPage();
+            _open.Add(page);
             await Navigation.PushModalAsync(page, animate);
             page.OnAppearingAnimationBegin();
             page.OnAppearingAnimationEnd();
@@ -42,6 +49,37 @@ namespace Rg.Plugins.Popup.Services
             page.OnDisappearingAnimationBegin();
             page.OnDisappearingAnimationEnd();
             await Navigation.PopModalAsync(animate);
+        }
+
+        private void KeepOverMainPage()
+        {
+            var application = Application.Current;
+            if (application == _application)
+            {
+                return;
+            }
+            _application = application;
+            _open.Clear();
+            application.ModalPopped += (sender, e) =>
+            {
+                if (sender == _application)
+                {
+                    _open.Remove(e.Modal as PopupPage);
+                }
+            };
+            application.PropertyChanged += async (sender, e) =>
+            {
+                if (e.PropertyName != nameof(Application.MainPage) || sender != _application)
+                {
+                    return;
+                }
+                foreach (var popup in _open.Where(p => !Navigation.ModalStack.Contains(p)).ToList())
+                {
+                    // Still the child of the application, as modal pages are until popped.
+                    popup.Parent = null;
+                    await Navigation.PushModalAsync(popup, false);
+                }
+            };
         }
 
         public async Task PopAllAsync(bool animate = true)

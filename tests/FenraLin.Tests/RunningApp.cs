@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using FenraLin.Host;
 using FenraLin.Servers;
+using Microsoft.AspNetCore.Builder;
 using Xamarin.Essentials;
 using Xamarin.Forms.Platform.ConsoleHost;
 
@@ -16,20 +17,28 @@ namespace FenraLin.Tests
     /// </summary>
     public sealed class RunningApp : IDisposable
     {
+        private static WebApplication _servers;
+        private static bool _serversStartedByHand;
+
         /// <summary>
-        /// Started once for all tests; where the servers already run (started by hand), those serve.
+        /// Each job test starts from the seed: its class calls this before the test. Where the
+        /// servers already run (started by hand), those serve.
         /// </summary>
-        private static readonly Lazy<bool> Servers = new Lazy<bool>(() =>
+        public static void RestartServers()
         {
+            if (_serversStartedByHand)
+                return;
+            _servers?.DisposeAsync().AsTask().Wait();
             try
             {
-                StandIn.Start("http://127.0.0.1:5000");
+                _servers = StandIn.Start("http://127.0.0.1:5000");
             }
             catch (IOException)
             {
+                _servers = null;
+                _serversStartedByHand = true;
             }
-            return true;
-        });
+        }
 
         private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
 
@@ -49,7 +58,8 @@ namespace FenraLin.Tests
         /// </summary>
         public static async Task<RunningApp> StartAsync(string dataFolder = null)
         {
-            _ = Servers.Value;
+            if (_servers == null && !_serversStartedByHand)
+                RestartServers();
             var running = new RunningApp(dataFolder ?? Path.Combine(Path.GetTempPath(), "fenralin-app-" + Guid.NewGuid().ToString("N")));
             running.App = await Program.Start(running.Screen);
             return running;

@@ -9,6 +9,9 @@ namespace FenraLin.Tests
     {
         public static void Init()
         {
+            // The Android head is loaded before Xamarin.Forms first looks for its dependencies,
+            // as on the phone, so its DependencyService registrations are found.
+            _ = typeof(FenraLin.Android.AndroidInitializer);
             ConsolePlatform.Init();
         }
     }

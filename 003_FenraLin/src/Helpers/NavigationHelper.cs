@@ -6,6 +6,7 @@ using FenraLin.Services;
 using FenraLin.ViewModels;
 using FenraLin.Views;
 using Prism.Navigation;
+using Rg.Plugins.Popup.Pages;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -36,8 +37,22 @@ namespace FenraLin.Helpers
             Check(await _navigationService.GoBackAsync(parameters, useModalNavigation), "back");
         }
 
+        /// <summary>
+        /// Back to the first page: the root of the navigation page shown, or, when pages are shown
+        /// modally over the main page (the type selection, the salary forms), the main page, by
+        /// closing them top first. Popups are not pages of the way back and stay open.
+        /// </summary>
         public async Task GoBackToRootAsync()
         {
+            var modals = Application.Current?.MainPage?.Navigation.ModalStack.Count(page => !(page is PopupPage)) ?? 0;
+            if (modals > 0)
+            {
+                for (; modals > 0; modals--)
+                {
+                    await GoBackAsync(null, true);
+                }
+                return;
+            }
             Check(await _navigationService.GoBackToRootAsync(), "back to root");
         }
 

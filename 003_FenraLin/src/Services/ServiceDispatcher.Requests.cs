@@ -40,7 +40,9 @@ namespace FenraLin.Services
                 {
                     _session.lastSyncAt = DateTimeOffset.MinValue;
                     _session.lastRTSSyncAt = DateTimeOffset.MinValue;
-                    _initRequested |= request == InitRequest;
+                    // Both report their progress: the first download to the initialization page,
+                    // a forced refresh to the overview's refresh indicator.
+                    _initRequested = true;
                 }
 
                 if (!_signal.WaitOne(0))
@@ -73,6 +75,9 @@ namespace FenraLin.Services
                 {
                     _signal.Set();
                 }
+
+                // The audits the cycles queued are stored once their writes are done.
+                _auditProvider.EmptyQueueToRealm();
 
                 // SyncWithGalbemex sets _shouldRunAgain while registrations are still pending.
                 if (_shouldRunAgain && !_retryScheduled)

@@ -366,6 +366,12 @@ namespace FenraLin.ViewModels
             StopDate = SelectedStopDate.Date;
             UseTimePickers = StartDate == StopDate && IsHoursRegistration;
 
+            // A stop before the start makes the day count zero or negative and is always invalid.
+            if (StartDate > StopDate)
+            {
+                return false;
+            }
+
             if (UseTimePickers)
             {
                 // The from-before-to check applies only when time pickers are shown. A value of
@@ -397,12 +403,6 @@ namespace FenraLin.ViewModels
             if ((AmountOfDays) > 1)
             {
                 UseTimePickers = false;
-            }
-            
-            // A stop before the start makes the day count zero or negative and is always invalid.
-            if (StartDate > StopDate)
-            {
-                return false;
             }
             
             if (AmountOfDays > 0 && AmountOfDays >= AmountAsFloat(Amount))

@@ -15,7 +15,8 @@ namespace FenraLin.Database.Models
         EmployeeRegistrations,
         // The pages and converters name the same kinds otherwise.
         General = All,
-        ShiftPlan = All,
+        // The overview counts with it the employees' registrations awaiting the leader.
+        ShiftPlan = EmployeeRegistrations,
         RegularAbsence = Vacation,
         SickLeave = Sickness,
         SicknessAbsence = Sickness,

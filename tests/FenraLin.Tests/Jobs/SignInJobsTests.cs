@@ -13,6 +13,11 @@ namespace FenraLin.Tests.Jobs
     /// </summary>
     public class SignInJobsTests
     {
+        public SignInJobsTests()
+        {
+            RunningApp.RestartServers();
+        }
+
         [Fact]
         public async Task StartShowsLoginWithoutSessionAndPinWithSavedSession()
         {

@@ -48,7 +48,7 @@ namespace FenraLin.Services.Dispatcher.Builders
             // ApprovalStatus is read with .Value, so a registration without a status throws here.
             // A processed date being set is passed on to the status conversion.
             _result.ApprovalStatus = ApprovalStatusConverter.ToInternal((ApproveStatusMle) attributes.ApprovalStatus.Value, attributes.ProcessedDate != null);
-            _result.SyncAction = SyncAction.Update; // because it has an id set
+            _result.SyncAction = SyncAction.None; // the server's copy: nothing to push
             // Marks the entry as coming from the server rather than made on the device.
             _result.SyncStatus = SyncStatus.Received;
             // Without a server timestamp the entry is stamped with local now.
