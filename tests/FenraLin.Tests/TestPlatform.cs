@@ -1,3 +1,4 @@
+using System;
 using Xamarin.Forms.Platform.ConsoleHost;
 
 namespace FenraLin.Tests
@@ -11,7 +12,7 @@ namespace FenraLin.Tests
         {
             // The Android head is loaded before Xamarin.Forms first looks for its dependencies,
             // as on the phone, so its DependencyService registrations are found.
-            _ = typeof(FenraLin.Android.AndroidInitializer);
+            GC.KeepAlive(typeof(FenraLin.Android.AndroidInitializer).Assembly);
             ConsolePlatform.Init();
         }
     }

@@ -23,7 +23,7 @@ namespace FenraLin.Services
         /// <summary>
         /// Takes a request: "fileFetch.&lt;id&gt;" downloads one attached file; any other request
         /// (the app's start, resume and first download, a forced refresh, a change written to the
-        /// database) runs a sync cycle. A request that arrives during a cycle makes it run once
+        /// database, not a read) runs a sync cycle. A request that arrives during a cycle makes it run once
         /// more; registrations still pending after a cycle are tried again a minute later.
         /// </summary>
         public async void OnRequest(string request)
@@ -33,6 +33,11 @@ namespace FenraLin.Services
                 if (request.StartsWith(FileFetchRequest))
                 {
                     await fetchFile(int.Parse(request.Substring(FileFetchRequest.Length)));
+                    return;
+                }
+
+                if (IsRead(request))
+                {
                     return;
                 }
 
@@ -92,6 +97,15 @@ namespace FenraLin.Services
             {
                 _auditProvider.Log("SYNC", $"Request {request} failed", false, e);
             }
+        }
+
+        /// <summary>
+        /// The database publishes its reads as well, under the query's name (e.g.
+        /// "VacationEntryQuery.All"); a read changes nothing to send.
+        /// </summary>
+        private static bool IsRead(string request)
+        {
+            return request.Contains("Query.") || request.StartsWith("BaseData");
         }
 
         /// <summary>

@@ -74,6 +74,8 @@ namespace FenraLin.Tests.Views
             var viewModelType = ViewModelTypeOf(pageType);
             if (viewModelType == null ? page.BindingContext != null : !viewModelType.IsInstanceOfType(page.BindingContext))
                 failures.Add($"{name}: view model {page.BindingContext?.GetType().Name ?? "none"}, expected {viewModelType?.Name ?? "none"}");
+            // Destroyed as navigation destroys a page it leaves, so no view model keeps listening.
+            (page.BindingContext as IDestructible)?.Destroy();
             return failures;
         }
 
