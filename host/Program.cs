@@ -1,6 +1,7 @@
 // The host: what the Android activity does on a phone (start Xamarin.Forms, create the app with the
 // Android platform initializer, start it), done on the console stand-in for the phone. Typed lines
-// drive the screen; "sleep" and "resume" send the app to the background and back.
+// drive the screen; "sleep" and "resume" send the app to the background and back, "offline" and
+// "online" switch the phone's network.
 using System;
 using System.Threading.Tasks;
 using FenraLin;
@@ -35,8 +36,14 @@ namespace FenraLin.Host
                     case "resume":
                         app.SendResume();
                         break;
+                    case "offline":
+                        Xamarin.Essentials.StandInHost.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
+                        break;
+                    case "online":
+                        Xamarin.Essentials.StandInHost.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
+                        break;
                     default:
-                        screen.Show($"unknown command '{line}'; type help (sleep and resume send the app away and back)");
+                        screen.Show($"unknown command '{line}'; type help (sleep and resume send the app away and back; offline and online switch the network)");
                         break;
                 }
             };

@@ -109,6 +109,11 @@ namespace FenraLin.Servers
         public int BalanceUnit { get; set; }
         public decimal Amount { get; set; }
         public List<string> Codes { get; set; }
+
+        /// <summary>
+        /// The payroll's salary part that holds what is left of this year's earning (0: none).
+        /// </summary>
+        public int SalaryPart { get; set; }
     }
 
     public class SeedAddress

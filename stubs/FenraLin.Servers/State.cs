@@ -217,7 +217,10 @@ namespace FenraLin.Servers
 
         /// <summary>
         /// The real-time balances: each seed entitlement for this year less the absences registered
-        /// (and not rejected) this year under its codes; planned is the part that lies ahead.
+        /// (and not rejected) this year under its codes; planned is the part that lies ahead. An
+        /// entitlement with a salary part is earned month by month, so its current-year part is
+        /// what the months passed have earned less what is taken, and goes below zero when more
+        /// is taken than earned so far.
         /// </summary>
         public object Balances(SeedUser user)
         {
@@ -230,6 +233,8 @@ namespace FenraLin.Servers
                 var used = registered.Where(g => entitlement.Codes.Contains(g.Code)).ToList();
                 var planned = (float)used.Where(g => g.StartDate > DateTime.Now).Sum(g => g.Duration);
                 var remaining = (float)(entitlement.Amount - used.Sum(g => g.Duration));
+                var currentYear = entitlement.SalaryPart == 0 ? remaining
+                    : (float)(entitlement.Amount * (DateTime.Today.Month - 1) / 12 - used.Sum(g => g.Duration));
                 return new
                 {
                     setupCategoryId = entitlement.SetupCategoryId,
@@ -251,13 +256,13 @@ namespace FenraLin.Servers
                             subBalanceTypeName = "Indeværende år",
                             customerSpecificName = entitlement.Name,
                             totalPlanned = planned,
-                            totalRemaining = remaining,
+                            totalRemaining = currentYear,
                             minStartDate = start,
                             maxEndDate = end,
-                            setupSubCategory = new { remainingSalaryPart = 0 },
+                            setupSubCategory = new { remainingSalaryPart = entitlement.SalaryPart },
                             periodGroups = new[]
                             {
-                                new { periodType = 2, periodTypeName = "Indeværende år", period = new { periodStart = start, periodEnd = end }, planned, remaining }
+                                new { periodType = 2, periodTypeName = "Indeværende år", period = new { periodStart = start, periodEnd = end }, planned, remaining = currentYear }
                             }
                         }
                     }

@@ -41,6 +41,7 @@ namespace FenraLin.Services
                 TotalPlanned = balanceGroup.TotalPlanned,
                 TotalRemaining = balanceGroup.TotalRemaining,
                 BalanceUnit = balanceUnit,
+                RealTimeSetupSubCategory = balanceGroup.SetupSubCategory == null ? null : Create(balanceGroup.SetupSubCategory),
             };
             return obj;
         }

@@ -10,6 +10,11 @@ using FenraLin.Database.Models.Enums;
 using FenraLin.Models;
 using FenraLin.Models.Attachments.Factory;
 using FenraLin.ViewModels;
+using DryIoc;
+using FenraLin.Integrations.API.AbsenceApi.Entities.DTO;
+using FenraLin.Integrations.API.AbsenceApi.Entities.Request;
+using FenraLin.Integrations.API.AbsenceApi.Interfaces;
+using FenraLin.Services;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -46,8 +51,26 @@ namespace FenraLin.Tests.Jobs
             await Tap(app, "| Ferie |");
             await app.WaitFor("Betalte feriedage i år");
             await app.WaitFor("Ferie indeværende år");
+            Assert.DoesNotContain("forudlønnet", app.Screen.Render());
+
+            // More holiday taken this year than the months passed have earned: the current year's
+            // part goes below zero, and the overview explains why after a refresh.
+            var session = App.AppContainer.Resolve<Session>();
+            var days = 25 * (DateTime.Today.Month - 1) / 12 + 1;
+            var start = new DateTime(DateTime.Today.Year, 1, 1);
+            await App.AppContainer.Resolve<IAbsenceService>().PostAbsence(session.OrganisationId, session.HrEmployeeId, new AbsenceActionRequest
+            {
+                EmployeeId = session.HrEmployeeId,
+                Absence = new AbsenceGroupDto
+                {
+                    Type = new AbsenceTypeDto { Code = "10" }, StartDate = start, EndDate = start.AddDays(days), Duration = days,
+                    Registrations = { new AbsenceRegistrationDto { StartDate = start, EndDate = start.AddDays(days), Duration = days } }
+                }
+            }, session.JwtToken, false, session.HrUserId);
             await Tap(app, "(pull to refresh)");
-            await app.WaitFor("(pull to refresh)");
+            await app.WaitFor($"| Ferie | (img down_arrow) | {25 - days} | dage");
+            await Tap(app, "| Ferie |");
+            await app.WaitFor("forudlønnet");
         }
 
         [Fact]
