@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
@@ -79,20 +81,23 @@ namespace FenraLin.Tests
         }
 
         /// <summary>
-        /// Taps the first element whose line on the screen holds the text.
+        /// Waits for the text, then taps the first element whose line on the screen holds it.
         /// </summary>
-        public Task Tap(string text) => Do($"tap {HandleOf(text)}");
-
-        public string HandleOf(string text)
+        public async Task Tap(string text)
         {
-            foreach (var line in Screen.Render().Split('\n'))
-            {
-                var match = Regex.Match(line, @"\[(\d+)\]");
-                if (match.Success && line.Contains(text))
-                    return match.Groups[1].Value;
-            }
-            throw new InvalidOperationException($"Nothing to use shows '{text}':\n{Screen.Render()}");
+            await WaitFor(text);
+            await Do($"tap {HandleOf(text)}");
         }
+
+        public string HandleOf(string text) =>
+            Handles(text).FirstOrDefault() ?? throw new InvalidOperationException($"Nothing to use shows '{text}':\n{Screen.Render()}");
+
+        /// <summary>
+        /// The handles of every element whose line on the screen holds the text, top to bottom.
+        /// </summary>
+        public List<string> Handles(string text) =>
+            Screen.Render().Split('\n').Where(line => line.Contains(text))
+                .Select(line => Regex.Match(line, @"\[(\d+)\]")).Where(match => match.Success).Select(match => match.Groups[1].Value).ToList();
 
         /// <summary>
         /// Signs in with a seed user of the stand-in servers and creates the pin 1234.

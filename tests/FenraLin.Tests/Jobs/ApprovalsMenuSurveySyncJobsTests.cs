@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Net.Http;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using DryIoc;
 using FenraLin.Configuration;
@@ -57,26 +56,26 @@ namespace FenraLin.Tests.Jobs
             var absence = await mette.PostAbsence(day);
 
             await app.SignIn("11223344", "lars", "Vinter2026", "4321");
-            await Tap(app, "registreringer til godkendelse");
+            await app.Tap("registreringer til godkendelse");
             await app.WaitFor("Vælg den type du ønsker at tage stilling til");
             StandInHost.NetworkAccess = NetworkAccess.None;
 
-            await Tap(app, "| Udlæg (kr.) |");
-            await Tap(app, $"{amount},00 kr.");
+            await app.Tap("| Udlæg (kr.) |");
+            await app.Tap($"{amount},00 kr.");
             await app.WaitFor("Taxa til kunde");
-            await Tap(app, "] Godkend");
+            await app.Tap("] Godkend");
             await WaitGone(app, $"{amount},00 kr.");
             Assert.Equal((uint?)1, await Eventually(() => mette.SalaryStatus(salary), status => status == 1));
 
             await BackToApprovals(app);
-            await Tap(app, "| Ferie |");
-            await Tap(app, day.ToString("dd.MM.yyyy"));
+            await app.Tap("| Ferie |");
+            await app.Tap(day.ToString("dd.MM.yyyy"));
             await app.WaitFor("Godkend registrering");
-            await Tap(app, "] Afvis");
+            await app.Tap("] Afvis");
             await app.WaitFor("Skriv hvorfor registreringen afvises");
             Assert.Throws<InvalidOperationException>(() => app.HandleOf("Afvis"));
             await app.Do($"type {app.HandleOf("editor:")} Der er lukket den uge");
-            await Tap(app, "] Afvis");
+            await app.Tap("] Afvis");
             await WaitGone(app, day.ToString("dd.MM.yyyy"));
             var decided = await Eventually(() => mette.Absence(absence), group => group.Status == "Rejected");
             Assert.Equal(("Rejected", "Der er lukket den uge"), (decided.Status, decided.RejectionComment));
@@ -89,27 +88,27 @@ namespace FenraLin.Tests.Jobs
             await app.SignIn("11223344", "lars", "Vinter2026", "4321");
             await app.WaitFor("Overblik");
             await app.Do("tab 3");
-            await Tap(app, "Hjælp");
+            await app.Tap("Hjælp");
             await app.WaitFor("Browser: open https://help.example/app/");
-            await Tap(app, "App feedback");
+            await app.Tap("App feedback");
             await app.WaitFor("Email: to feedback@support.example");
 
-            await Tap(app, "Skift til leder visning");
+            await app.Tap("Skift til leder visning");
             await app.WaitFor("tabs: [1] Godkend");
             await app.Do("tab 2");
-            await Tap(app, "Skift til medarbejder visning");
+            await app.Tap("Skift til medarbejder visning");
             await app.WaitFor("tabs: [1] Overblik");
 
             // The phone comes back with a newer build than the one it last ran.
             await App.AppContainer.Resolve<ISecureStorage>().SetAsync("last-build-number-of-phone", "1100");
             await app.Do("tab 3");
-            await Tap(app, "Log ud");
+            await app.Tap("Log ud");
             await app.WaitFor("fingerprint");
             await app.Do("no");
             await app.WaitFor("Indtast din pinkode");
             await app.Do("tap 1", "tap 2", "tap 3", "tap 4");
             await app.WaitFor("Nyheder");
-            await Tap(app, "(img cancel)");
+            await app.Tap("(img cancel)");
             await app.WaitFor("tabs: [1] Overblik");
         }
 
@@ -123,24 +122,24 @@ namespace FenraLin.Tests.Jobs
             var offlineSalary = await mette.PostSalary(offline);
             var onlineSalary = await mette.PostSalary(online);
             await app.SignIn("11223344", "lars", "Vinter2026", "4321");
-            await Tap(app, "registreringer til godkendelse");
-            await Tap(app, "| Udlæg (kr.) |");
+            await app.Tap("registreringer til godkendelse");
+            await app.Tap("| Udlæg (kr.) |");
 
             // Lars is asked until he answers, which only this test makes him do.
             StandInHost.NetworkAccess = NetworkAccess.None;
-            await Tap(app, $"{offline},00 kr.");
-            await Tap(app, "] Godkend");
+            await app.Tap($"{offline},00 kr.");
+            await app.Tap("] Godkend");
             await Eventually(() => mette.SalaryStatus(offlineSalary), status => status == 1);
             await Task.Delay(1000);
             Assert.DoesNotContain("quick question", app.Screen.Render());
 
             StandInHost.NetworkAccess = NetworkAccess.Internet;
-            await Tap(app, $"{online},00 kr.");
-            await Tap(app, "] Godkend");
+            await app.Tap($"{online},00 kr.");
+            await app.Tap("] Godkend");
             await app.WaitFor("quick question");
-            await Tap(app, "] 9");
+            await app.Tap("] 9");
             await app.Do($"type {app.HandleOf("editor:")} Hurtigt at godkende");
-            await Tap(app, "Submit Feedback");
+            await app.Tap("Submit Feedback");
             await WaitGone(app, "quick question");
             var survey = new WootricService(new HttpClient(), App.AppContainer.Resolve<IConfiguration>());
             var answer = (await survey.GetEndUser(App.AppContainer.Resolve<Session>().SsoId)).last_response;
@@ -160,26 +159,26 @@ namespace FenraLin.Tests.Jobs
 
             // More vacation than the year holds: the absence service refuses it.
             await app.Do("tab 2");
-            await Tap(app, "[ + ]");
-            await Tap(app, "] Ferie");
-            await Tap(app, "Vælg type");
-            await Tap(app, "] Ferie");
+            await app.Tap("[ + ]");
+            await app.Tap("] Ferie");
+            await app.Tap("Vælg type");
+            await app.Tap("] Ferie");
             await app.WaitFor("Type | Ferie");
-            var dates = Handles(app, "date:");
+            var dates = app.Handles("date:");
             await app.Do($"pick {dates[0]} {start:yyyy-MM-dd}", $"pick {dates[1]} {start.AddDays(30):yyyy-MM-dd}",
                 $"type {app.HandleOf("entry:")} 26", $"type {app.HandleOf("editor:")} {note}");
-            await Tap(app, "] Gem");
+            await app.Tap("] Gem");
             await app.Do("tab 1");
-            await Tap(app, "Kunne ikke postere ferie / fridage");
+            await app.Tap("Kunne ikke postere ferie / fridage");
             await app.WaitFor("Fejl i registrering");
             var audits = await Eventually(() => ConsolePlatform.InvokeAsync(() => App.AppContainer.Resolve<AuditQuery>().AllNotHandledSyncFailed().Select(a => a.Description).ToList()),
                 descriptions => descriptions.Any());
             Assert.Contains("Kunne ikke postere ferie / fridage", audits);
 
-            await Tap(app, "Rediger");
+            await app.Tap("Rediger");
             await app.WaitFor("Redigér ferie / fri");
-            await app.Do($"pick {Handles(app, "date:")[1]} {start:yyyy-MM-dd}", $"type {app.HandleOf("entry:")} 1");
-            await Tap(app, "] Gem");
+            await app.Do($"pick {app.Handles("date:")[1]} {start:yyyy-MM-dd}", $"type {app.HandleOf("entry:")} 1");
+            await app.Tap("] Gem");
             await WaitGone(app, "Kunne ikke postere ferie / fridage");
             var mette = await Mette.SignIn();
             var sent = await Eventually(() => mette.Absences(), groups => groups.Any(g => g.Comment == note));
@@ -193,11 +192,11 @@ namespace FenraLin.Tests.Jobs
             await app.SignIn("11223344", "mette", "Sommer2026", "1234");
             await app.WaitFor("Overblik");
             await app.Do("tab 2");
-            await Tap(app, "[ + ]");
-            await Tap(app, "Arbejde");
+            await app.Tap("[ + ]");
+            await app.Tap("Arbejde");
             var types = await app.WaitFor("Vælg type");
             Assert.Matches(@"Kørselsgodtgørelse \(km\)(.|\n)*Overarbejde \(timer\)(.|\n)*Udlæg \(kr\.\)", types);
-            await Tap(app, "(img cancel)");
+            await app.Tap("(img cancel)");
             await app.WaitFor("=== Registreringer ===");
         }
 
@@ -212,16 +211,6 @@ namespace FenraLin.Tests.Jobs
                 await app.Do("back");
             await app.WaitFor("=== Godkend ===");
         }
-
-        private static async Task Tap(RunningApp app, string text)
-        {
-            await app.WaitFor(text);
-            await app.Tap(text);
-        }
-
-        private static List<string> Handles(RunningApp app, string text) =>
-            app.Screen.Render().Split('\n').Where(line => line.Contains(text))
-                .Select(line => Regex.Match(line, @"\[(\d+)\]")).Where(match => match.Success).Select(match => match.Groups[1].Value).ToList();
 
         private static async Task WaitGone(RunningApp app, string text)
         {

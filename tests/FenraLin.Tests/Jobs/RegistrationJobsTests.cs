@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -48,7 +47,7 @@ namespace FenraLin.Tests.Jobs
             Assert.Matches(@"\| Ferie \|.*\| -?[\d.]+ \| dage", overview);
             Assert.Matches(@"\| Firmafravær \|.*\| -?[\d.]+ \| timer", overview);
 
-            await Tap(app, "| Ferie |");
+            await app.Tap("| Ferie |");
             await app.WaitFor("Betalte feriedage i år");
             await app.WaitFor("Ferie indeværende år");
             Assert.DoesNotContain("forudlønnet", app.Screen.Render());
@@ -67,9 +66,9 @@ namespace FenraLin.Tests.Jobs
                     Registrations = { new AbsenceRegistrationDto { StartDate = start, EndDate = start.AddDays(days), Duration = days } }
                 }
             }, session.JwtToken, false, session.HrUserId);
-            await Tap(app, "(pull to refresh)");
+            await app.Tap("(pull to refresh)");
             await app.WaitFor($"| Ferie | (img down_arrow) | {25 - days} | dage");
-            await Tap(app, "| Ferie |");
+            await app.Tap("| Ferie |");
             await app.WaitFor("forudlønnet");
         }
 
@@ -78,28 +77,28 @@ namespace FenraLin.Tests.Jobs
         {
             using var app = await SignedInMette();
             await app.Do("tab 2");
-            await Tap(app, "(img arrow)");
+            await app.Tap("(img arrow)");
             var day = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(1);
             await app.WaitFor($"date: {day:dd MMM yyyy}");
-            await Tap(app, "[ + ]");
-            await Tap(app, "] Ferie");
+            await app.Tap("[ + ]");
+            await app.Tap("] Ferie");
             await app.WaitFor("Tilføj ferie / fri");
             Assert.DoesNotContain("] Gem", app.Screen.Render());
 
-            await Tap(app, "Vælg type");
-            await Tap(app, "] Ferie");
+            await app.Tap("Vælg type");
+            await app.Tap("] Ferie");
             await app.WaitFor("Type | Ferie");
-            var stop = Handles(app, "date:")[1];
+            var stop = app.Handles("date:")[1];
             await app.Do($"pick {stop} {day.AddDays(-1):yyyy-MM-dd}");
             Assert.DoesNotContain("] Gem", app.Screen.Render());
             await app.Do($"pick {stop} {day.AddDays(1):yyyy-MM-dd}", $"type {app.HandleOf("entry:")} 2");
-            await Tap(app, "] Gem");
+            await app.Tap("] Gem");
 
             await app.WaitFor("Ferie | 2 dage | (img status_pending)");
-            await Tap(app, "(img left_arrow)");
+            await app.Tap("(img left_arrow)");
             await app.WaitFor($"date: {DateTime.Today:dd MMM yyyy}");
             Assert.DoesNotContain("Ferie | 2 dage", app.Screen.Render());
-            await Tap(app, "(img arrow)");
+            await app.Tap("(img arrow)");
             await app.WaitFor("Ferie | 2 dage | (img status_pending)");
         }
 
@@ -110,30 +109,30 @@ namespace FenraLin.Tests.Jobs
             var before = int.Parse(Regex.Match(app.Screen.Render(), @"\| Ferie \|.*\| (-?\d+) \| dage").Groups[1].Value);
             var day = new DateTime(DateTime.Today.Year, 1, 1).AddDays(Random.Next(0, 330));
             await NewRegistration(app, day, "Ferie");
-            await Tap(app, "Vælg type");
-            await Tap(app, "] Ferie");
+            await app.Tap("Vælg type");
+            await app.Tap("] Ferie");
             await app.WaitFor("Type | Ferie");
-            await app.Do($"pick {Handles(app, "date:")[1]} {day.AddDays(1):yyyy-MM-dd}", $"type {app.HandleOf("entry:")} 2",
+            await app.Do($"pick {app.Handles("date:")[1]} {day.AddDays(1):yyyy-MM-dd}", $"type {app.HandleOf("entry:")} 2",
                 $"type {app.HandleOf("editor:")} Sommerhus");
-            await Tap(app, "] Gem");
-            await Tap(app, "Ferie | 2 dage | (img status_pending)");
+            await app.Tap("] Gem");
+            await app.Tap("Ferie | 2 dage | (img status_pending)");
             await app.WaitFor($"{day:dd.MM.yyyy} - {day.AddDays(1):dd.MM.yyyy}");
             await app.WaitFor("Sommerhus");
             await app.Do("back");
             await RefreshedOverview(app, $"| Ferie | (img down_arrow) | {before - 2} | dage");
 
             await app.Do("tab 2");
-            await Tap(app, "Ferie | 2 dage | (img status_pending)");
-            await Tap(app, "] Rediger");
+            await app.Tap("Ferie | 2 dage | (img status_pending)");
+            await app.Tap("] Rediger");
             await app.WaitFor("Redigér ferie / fri");
             await app.Do($"type {app.HandleOf("entry:")} 1");
-            await Tap(app, "] Gem");
+            await app.Tap("] Gem");
             await app.WaitFor("Ferie | 1 dage | (img status_pending)");
             await RefreshedOverview(app, $"| Ferie | (img down_arrow) | {before - 1} | dage");
 
             await app.Do("tab 2");
-            await Tap(app, "Ferie | 1 dage");
-            await Tap(app, "] Slet");
+            await app.Tap("Ferie | 1 dage");
+            await app.Tap("] Slet");
             await app.WaitFor("Ønsker du at fortsætte?");
             await app.Do("Ja");
             await app.WaitFor("Ingen registreringer denne dag");
@@ -146,15 +145,15 @@ namespace FenraLin.Tests.Jobs
             using var app = await SignedInMette();
             var hours = Random.Next(10, 99);
             await NewRegistration(app, DateTime.Today, "Arbejde");
-            await Tap(app, "] Overarbejde (timer)");
+            await app.Tap("] Overarbejde (timer)");
             await app.WaitFor("Tilføj Arbejde");
             await app.Do($"type {app.HandleOf("entry: (Skriv her)")} {hours},5");
-            await Tap(app, "Vælg projekt");
-            await Tap(app, "] Intern udvikling");
+            await app.Tap("Vælg projekt");
+            await app.Tap("] Intern udvikling");
             await app.WaitFor("Projekt | Intern udvikling");
-            await Tap(app, "] Gem");
+            await app.Tap("] Gem");
 
-            await Tap(app, $"Overarbejde (timer) | {hours}.5 timer | (img status_pending)");
+            await app.Tap($"Overarbejde (timer) | {hours}.5 timer | (img status_pending)");
             await app.WaitFor("Intern udvikling");
         }
 
@@ -170,25 +169,25 @@ namespace FenraLin.Tests.Jobs
 
             using var app = await SignedInMette();
             await NewRegistration(app, DateTime.Today, "Arbejde");
-            await Tap(app, "] Udlæg (kr.)");
+            await app.Tap("] Udlæg (kr.)");
             await app.WaitFor("Tilføj Arbejde");
             await app.Do($"type {app.HandleOf("entry: (Skriv her)")} {kroner},50");
-            await Tap(app, "Vedhæft fil");
+            await app.Tap("Vedhæft fil");
             await app.Do("Vælg fil fra mappe", pdf);
             await app.WaitFor("(img pdf)");
-            await Tap(app, "kvittering.pdf");
+            await app.Tap("kvittering.pdf");
             await app.WaitFor("Launcher: open file");
-            await app.Do($"tap {Handles(app, "(img cancel)").Last()}");
-            await Tap(app, "Vedhæft fil");
+            await app.Do($"tap {app.Handles("(img cancel)").Last()}");
+            await app.Tap("Vedhæft fil");
             await app.Do("Vælg billede fra bibliotek", photo);
             await app.WaitFor("foto.png");
-            await Tap(app, "] Gem");
+            await app.Tap("] Gem");
             await app.WaitFor($"Udlæg (kr.) | {kroner},50 kr. | (img status_pending)");
 
             using var phone = await SignedInMette();
             await phone.Do("tab 2");
-            await Tap(phone, $"Udlæg (kr.) | {kroner},50 kr.");
-            await Tap(phone, "foto.png");
+            await phone.Tap($"Udlæg (kr.) | {kroner},50 kr.");
+            await phone.Tap("foto.png");
             await phone.WaitFor("Launcher: open file");
             Assert.Equal(File.ReadAllBytes(photo), File.ReadAllBytes(Path.Combine(phone.DataFolder, "cache", "foto.png")));
             Directory.Delete(files, true);
@@ -199,22 +198,22 @@ namespace FenraLin.Tests.Jobs
         {
             using var app = await SignedInMette();
             await NewRegistration(app, DateTime.Today, "Arbejde");
-            await Tap(app, "] Kørselsgodtgørelse (km)");
+            await app.Tap("] Kørselsgodtgørelse (km)");
             await app.WaitFor("Tilføj kørsel");
             await app.Do($"type {app.HandleOf("Bilens nummerplade")} AB12345");
-            await Tap(app, "Hvor starter turen fra?");
+            await app.Tap("Hvor starter turen fra?");
             await app.WaitFor("=== Lokation ===");
             await app.Do($"type {app.HandleOf("search:")} Flakhaven");
-            await Tap(app, "Flakhaven 2");
+            await app.Tap("Flakhaven 2");
             await app.WaitFor("Start | Flakhaven 2, 5000 Odense C");
-            await app.Do($"tap {Handles(app, "(img Icon_Crosshair)")[1]}");
+            await app.Do($"tap {app.Handles("(img Icon_Crosshair)")[1]}");
             await app.WaitFor("Location fix");
             await app.Do("57.0467,9.9187");
             await app.WaitFor("Destination | Boulevarden 13, 9000 Aalborg");
             var km = Regex.Match(await app.WaitFor("entry: 1"), @"entry: (1[\d.]+)").Groups[1].Value;
             Assert.InRange(float.Parse(km, CultureInfo.InvariantCulture), 180, 195);
             await app.Do($"type {app.HandleOf("Hvad var turens formål?")} Kundemøde");
-            await Tap(app, "] Gem");
+            await app.Tap("] Gem");
             await app.WaitFor($"Kørselsgodtgørelse (km) | {km} km | (img status_pending)");
         }
 
@@ -252,8 +251,8 @@ namespace FenraLin.Tests.Jobs
             await app.Do("tab 2");
             await app.WaitFor("=== Registreringer ===");
             await app.Do($"pick {app.HandleOf("date:")} {day:yyyy-MM-dd}");
-            await Tap(app, "[ + ]");
-            await Tap(app, "] " + kind);
+            await app.Tap("[ + ]");
+            await app.Tap("] " + kind);
         }
 
         /// <summary>
@@ -262,18 +261,8 @@ namespace FenraLin.Tests.Jobs
         private static async Task RefreshedOverview(RunningApp app, string text)
         {
             await app.Do("tab 1");
-            await Tap(app, "(pull to refresh)");
+            await app.Tap("(pull to refresh)");
             await app.WaitFor(text);
         }
-
-        private static async Task Tap(RunningApp app, string text)
-        {
-            await app.WaitFor(text);
-            await app.Tap(text);
-        }
-
-        private static List<string> Handles(RunningApp app, string text) =>
-            app.Screen.Render().Split('\n').Where(line => line.Contains(text))
-                .Select(line => Regex.Match(line, @"\[(\d+)\]")).Where(match => match.Success).Select(match => match.Groups[1].Value).ToList();
     }
 }
