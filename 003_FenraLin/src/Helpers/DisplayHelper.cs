@@ -19,17 +19,17 @@ namespace FenraLin.Helpers
         }
 
         /// <summary>
-        /// For double and float, G29 asks for more digits than the type holds, so rounding noise
-        /// can show up, for example 0.1f printing as 0.100000001.
+        /// For double and float, "G" prints the shortest text that reads back as the same value, so
+        /// 140.7f shows as "140.7" and no binary rounding noise shows up.
         /// </summary>
         public static String RemoveTrailingZerosFromNumericValue(this Double value)
         {
-            return value.ToString("G29");
+            return value.ToString("G");
         }
 
         public static String RemoveTrailingZerosFromNumericValue(this Single value)
         {
-            return value.ToString("G29");
+            return value.ToString("G");
         }
     }
 }

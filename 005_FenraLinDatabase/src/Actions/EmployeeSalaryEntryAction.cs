@@ -128,9 +128,9 @@ namespace FenraLin.Database.Actions
                         }
                     }
 
-                    // The salary type is looked up by code on each save; no match sets SalaryType
-                    // to null.
-                    record.SalaryType = realm.All<EmployeeSalaryType>().FirstOrDefault(a => a.Code == salaryTypeCode);
+                    // The salary type is looked up by code on each save; no match keeps the type
+                    // the record holds.
+                    record.SalaryType = realm.All<EmployeeSalaryType>().FirstOrDefault(a => a.Code == salaryTypeCode) ?? record.SalaryType;
 
                     // The default -1 and any value up to 0 mean no project and leave Project
                     // untouched.

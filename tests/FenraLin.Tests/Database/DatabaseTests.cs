@@ -197,6 +197,8 @@ namespace FenraLin.Tests.Database
             var employeeSalaries = new EmployeeSalaryEntryQuery(_provider).All().ToList();
             Assert.Equal(25, employeeSalaries.Count);
             Assert.All(employeeSalaries, e => Assert.Equal(15, e.Elements.Count));
+            // The leaders' approval groups are named by the salary type the sample entries carry.
+            Assert.All(employeeSalaries, e => Assert.NotNull(e.SalaryType?.Name));
         }
 
         private void SaveTypesAndProject()

@@ -214,7 +214,9 @@ namespace FenraLin.Tests.Jobs
             Assert.InRange(float.Parse(km, CultureInfo.InvariantCulture), 180, 195);
             await app.Do($"type {app.HandleOf("Hvad var turens formål?")} Kundemøde");
             await app.Tap("] Gem");
-            await app.WaitFor($"Kørselsgodtgørelse (km) | {km} km | (img status_pending)");
+            await app.Tap($"Kørselsgodtgørelse (km) | {km} km | (img status_pending)");
+            await app.Tap("] Rediger");
+            await app.WaitFor($"entry: {km}\n");
         }
 
         [Fact]
