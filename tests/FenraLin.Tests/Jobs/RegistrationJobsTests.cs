@@ -217,6 +217,9 @@ namespace FenraLin.Tests.Jobs
             await app.Tap($"Kørselsgodtgørelse (km) | {km} km | (img status_pending)");
             await app.Tap("] Rediger");
             await app.WaitFor($"entry: {km}\n");
+            // Closed, so that its view model leaves the attachment messages of later tests alone.
+            await app.Tap("(img cancel)");
+            await app.WaitFor($"Kørselsgodtgørelse (km) | {km} km");
         }
 
         [Fact]
