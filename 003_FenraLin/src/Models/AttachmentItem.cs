@@ -58,10 +58,9 @@ namespace FenraLin.Models
             if (filePath == null)
             {
                 var tmpPath = Path.Combine(FileSystem.CacheDirectory, _Name);
-                // OpenWrite does not truncate, so a longer cached file with the same name keeps
-                // its trailing bytes.
+                // Create truncates any cached file with the same name before writing.
                 using (var stream = new MemoryStream(_Data))
-                using (var newStream = File.OpenWrite(tmpPath))
+                using (var newStream = File.Create(tmpPath))
                 {
                     await stream.CopyToAsync(newStream);
                 }
