@@ -38,8 +38,17 @@ namespace FenraLin.Services
                 // the first await, and since the *Safe methods contain no await, their whole body
                 // runs while the lock is held.
                 mut.WaitOne();
-                mutateOperation.Invoke();
-                mut.ReleaseMutex();
+                try
+                {
+                    mutateOperation.Invoke();
+                }
+                catch (ArgumentException)
+                {
+                }
+                finally
+                {
+                    mut.ReleaseMutex();
+                }
             }).Start();
         }
 
