@@ -97,7 +97,7 @@ namespace FenraLin.Services
 
         public async Task<bool> Clear(bool withDelete, bool withNotification)
         {
-            WaitForSignalForever();
+            await Task.Run(() => WaitForSignalForever());
             try
             {
                 if (withNotification)
@@ -134,6 +134,12 @@ namespace FenraLin.Services
                 this.IsPayingCustomer = false;
                 this.IsAppEnabled = false;
                 this.Features = new List<Feature>();
+                this.Email = string.Empty;
+                this.Phone = string.Empty;
+                this.Cvr = string.Empty;
+                this.SsoId = string.Empty;
+                this.IsFinance = false;
+                this.IsBgUser = false;
 
                 if (withDelete)
                     Delete();
@@ -153,7 +159,7 @@ namespace FenraLin.Services
 
         public async Task Update(Action action)
         {
-            WaitForSignalForever();
+            await Task.Run(() => WaitForSignalForever());
             try
             {
                 if (action != null)
