@@ -16,7 +16,9 @@ namespace FenraLin.Services
             _timer = new Timer((state) =>
             {
                 time += Frequency;
-                foreach(var subscriber in _subscribers)
+                ITickable[] snapshot;
+                lock (_subscribers) snapshot = _subscribers.ToArray();
+                foreach(var subscriber in snapshot)
                 {
                     subscriber.Tick(time);
                 }
@@ -27,12 +29,12 @@ namespace FenraLin.Services
 
         public void Subscribe(ITickable subscriber)
         {
-            _subscribers.Add(subscriber);
+            lock (_subscribers) _subscribers.Add(subscriber);
         }
 
         public void Unsubscribe(ITickable subscriber)
         {
-            _subscribers.Remove(subscriber);
+            lock (_subscribers) _subscribers.Remove(subscriber);
         }
 
         public void Dispose()
