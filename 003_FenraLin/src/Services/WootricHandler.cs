@@ -38,10 +38,17 @@ namespace FenraLin.Services
                 return;
             }
 
-            var user = await CreateUserIfNecessary();
-            if (await _service.UserIsEligibleForSurvey(user))
+            try
             {
-                DisplayFeedbackPopup.Execute();
+                var user = await CreateUserIfNecessary();
+                if (await _service.UserIsEligibleForSurvey(user))
+                {
+                    DisplayFeedbackPopup.Execute();
+                }
+            }
+            catch (Exception)
+            {
+                // The survey is optional; a failed service call must not bring down the app.
             }
         }
 
@@ -59,14 +66,28 @@ namespace FenraLin.Services
 
         public async Task SendRating(int rating, string message)
         {
-            var user = await _service.GetEndUser(_session.SsoId.ToString());
-            await _service.CreateResponse(user.id, rating, message);            
+            try
+            {
+                var user = await _service.GetEndUser(_session.SsoId.ToString());
+                await _service.CreateResponse(user.id, rating, message);
+            }
+            catch (Exception)
+            {
+                // The popup's async void commands call this; a failed call only loses the answer.
+            }
         }
 
         public async Task SendDecline()
         {
-            var user = await _service.GetEndUser(_session.SsoId.ToString());
-            await _service.CreateDecline(user.id);
+            try
+            {
+                var user = await _service.GetEndUser(_session.SsoId.ToString());
+                await _service.CreateDecline(user.id);
+            }
+            catch (Exception)
+            {
+                // As with SendRating, a failed call must not bring down the app.
+            }
         }
 
         #region IDisposable Support
