@@ -51,15 +51,20 @@ namespace FenraLin.ViewModels
             // awaiting caller resumes even if those later steps fail.
             async void SetResultAndGoBack()
             {
-                _tcs?.TrySetResult(address);
-                await _service.PersistAddressToSuggestions(address);
-                await _navigationHelper.GoBackAsync();
-                _navigationHelper = null;
+                try
+                {
+                    _tcs?.TrySetResult(address);
+                    await _service.PersistAddressToSuggestions(address);
+                    await _navigationHelper.GoBackAsync();
+                    _navigationHelper = null;
+                }
+                finally
+                {
+                    // Runs once SetResultAndGoBack has finished navigating back, or has failed.
+                    _signal.Set();
+                }
             }
             SetResultAndGoBack();
-            // Runs once SetResultAndGoBack reaches its first await, not after navigation has
-            // finished.
-            _signal.Set();
         }
         private async Task SetAsyncCacheResults()
         {
@@ -98,7 +103,8 @@ namespace FenraLin.ViewModels
                 {
                     try
                     {
-                        SearchResults = await _service.AutocompleteAddress(query);
+                        var results = await _service.AutocompleteAddress(query);
+                        Device.BeginInvokeOnMainThread(() => SearchResults = results);
                     }
                     catch (Exception e)
                     {
