@@ -105,8 +105,9 @@ namespace FenraLin.ViewModels
 
             if (await Application.Current.MainPage.DisplayAlert(alertTitle, alertMessage, alertYes, alertNo))
             {
-                // Deleting the row also makes the registrations stream emit an empty list, which
-                // triggers GoBack a second time from the subscription.
+                // Deleting the row also makes the registrations stream emit an empty list, so the
+                // subscriptions are ended first to keep the subscription from navigating back again.
+                SubscriptionDisposable.Clear();
                 _salaryEntryAction.Delete(Entry.Id, Entry.GroupId);
                 GoBack();
             }
