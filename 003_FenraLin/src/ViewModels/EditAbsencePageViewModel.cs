@@ -415,6 +415,7 @@ namespace FenraLin.ViewModels
 
         private void SetHasAnyProjects()
         {
+            _disposable?.Dispose();
             _disposable = _projectStream.Projects.Subscribe(modelList =>
             {
                 // A project matches when it lists the type code as a string and its own range
