@@ -11,6 +11,7 @@ using FenraLin.ViewModels.Base;
 using Prism.Commands;
 using Prism.Navigation;
 using System;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -309,7 +310,7 @@ namespace FenraLin.ViewModels
                     var route = await _addressLogic.ComputeRoute(StartAddressFeature, EndDestinationFeature);
                     // When the route result has no routes, TotalDistance keeps its previous value.
                     // Otherwise the first route returned is used.
-                    if (route.routes != null)
+                    if (route.routes != null && route.routes.Any())
                     {
                         // This string is later checked by ValidateTotalDistance and parsed by
                         // float.Parse in MapInputToSalaryEntry, both under the current culture.
