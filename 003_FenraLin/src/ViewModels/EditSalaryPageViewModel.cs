@@ -452,6 +452,7 @@ namespace FenraLin.ViewModels
         /// </summary>
         private void SetHasAnyProjects()
         {
+            _disposable?.Dispose();
             _disposable = _projectStream.Projects
                 .Subscribe(modelList =>
                 {
@@ -562,6 +563,7 @@ namespace FenraLin.ViewModels
                 SelectedTo = displayEntry.ToTime;
                 SelectedAmount = displayEntry.Amount.RemoveTrailingZerosFromNumericValue();
                 SelectedTypeCode = displayEntry.TypeCode;
+                LastSelectedTypeCode = displayEntry.TypeCode;
                 SelectedTypeName = displayEntry.TypeName;
                 Remark = displayEntry.Remark;
                 // Null is mapped to an empty string for the length rule.
