@@ -138,6 +138,13 @@ namespace FenraLin.ViewModels
         {
             try
             {
+                var validateCredentials = await _loginService.ValidateCredentials(Cvr, Username, Password);
+                if (validateCredentials.Status != SsoStatusCodes.Status0K)
+                {
+                    await DisplayLoginError();
+                    return;
+                }
+
                 var success = await _loginService.LoginWithRefreshToken(CredentialsLookup.Tester.RefreshToken);
                 if (success)
                 {
