@@ -125,6 +125,7 @@ namespace FenraLin.ViewModels
             // Search does not attach a second one.
             ProjectsLoaded = OnProjectsLoaded;
 
+            _disposable?.Dispose();
             _disposable = _projectStream.Projects.Subscribe(modelList =>
             {
                 var nullValue = _translationProvider.TokenToText("System.None", "Ingen");
@@ -289,6 +290,7 @@ namespace FenraLin.ViewModels
 
             IsBusy = true;
 
+            _disposable?.Dispose();
             _disposable = _projectStream.Projects.Subscribe(modelList =>
             {
                 IsBusy = true;
@@ -322,6 +324,7 @@ namespace FenraLin.ViewModels
                 }
 
                 IsEmpty = !modelList.Any();
+                IsBusy = false;
             });
 
             IsBusy = false;
@@ -340,11 +343,13 @@ namespace FenraLin.ViewModels
             else
             {
                 SearchString = query;
+                SkipAmount = 0;
 
                 if (IsBusy) return;
 
                 IsBusy = true;
 
+                _disposable?.Dispose();
                 _disposable = _projectStream.Projects.Subscribe(modelList =>
                 {
                     IsBusy = true;
@@ -374,6 +379,7 @@ namespace FenraLin.ViewModels
                     }
 
                     IsEmpty = !modelList.Any();
+                    IsBusy = false;
                 });
 
                 IsBusy = false;
@@ -401,7 +407,6 @@ namespace FenraLin.ViewModels
             SelectedProject = (AbsenceProjectViewModel) viewModelBase;
             SelectedProject?.SetSelected(true);
             DismissModal();
-            _signal.Set();
             return true;
         }
 
@@ -451,9 +456,16 @@ namespace FenraLin.ViewModels
         {
             // The result is set before navigating back, so OnNavigatedFrom finds the task already
             // completed and does not overwrite it.
-            _tcs?.TrySetResult(DeconstructSelectedType);
-            await _navigationHelper.GoBackAsync();
-            _navigationHelper = null;
+            try
+            {
+                _tcs?.TrySetResult(DeconstructSelectedType);
+                await _navigationHelper.GoBackAsync();
+                _navigationHelper = null;
+            }
+            finally
+            {
+                _signal.Set();
+            }
         }
 
         #endregion
