@@ -58,7 +58,7 @@ namespace FenraLin.ViewModels
                     ItemSource.Load(viewModels);
                 }
 
-                IsEmpty = !modelList.Any();
+                IsEmpty = !ItemSource.Any();
                 IsBusy = false;
 
                 if (!IsEmpty) ItemSource.Last().LastOnList = true;
@@ -95,7 +95,6 @@ namespace FenraLin.ViewModels
                 SelectedType = (AbsenceTypeViewModel)viewModelBase;
                 SelectedType?.SetSelected(true);
                 SelectAndGoBack();
-                _signal.Set();
                 return true;
             }
         }
@@ -139,9 +138,16 @@ namespace FenraLin.ViewModels
 
         private async void SelectAndGoBack()
         {
-            _tcs?.TrySetResult(DeconstructSelectedType);
-            await _navigationHelper.GoBackAsync();
-            _navigationHelper = null;
+            try
+            {
+                _tcs?.TrySetResult(DeconstructSelectedType);
+                await _navigationHelper.GoBackAsync();
+                _navigationHelper = null;
+            }
+            finally
+            {
+                _signal.Set();
+            }
         }
 
         public class AbsenceTypeViewModel : ViewModelBase
