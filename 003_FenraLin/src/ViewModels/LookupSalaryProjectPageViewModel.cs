@@ -102,6 +102,7 @@ namespace FenraLin.ViewModels
 		{
 			ProjectsLoaded = OnProjectsLoaded;
 
+			_disposable?.Dispose();
 			_disposable = _projectStream.Projects.Subscribe(modelList =>
 			{
 				var noneText = _translationProvider.TokenToText("System.None", "Ingen");
@@ -201,14 +202,15 @@ namespace FenraLin.ViewModels
 			}
 			
 			IsBusy = true;
+			SkipAmount += SuggestedAmountStartThreshold;
 			
+			_disposable?.Dispose();
 			_disposable = _projectStream.Projects.Subscribe(modelList =>
 			{
 				IsBusy = true;
 				// The skip advances before the query runs, so the first call fetches items 21–40
 				// and the second fetches 41–60. Results are appended and respect the current
 				// search text.
-				SkipAmount += SuggestedAmountStartThreshold;
 				var models = new List<SalaryProjectViewModel>();
 				models.AddRange(modelList.Where(x => x.SalaryCodes.Any(y => y.Code == SalaryCode) && x.StartDate?.Date <= StartDate.Date && x.EndDate?.Date >= EndDate.Date 
 				                                                            && (string.IsNullOrEmpty(SearchString) || x.Name.Contains(SearchString, StringComparison.OrdinalIgnoreCase)))
@@ -222,7 +224,7 @@ namespace FenraLin.ViewModels
 						Name = x.Name,
 					}));
 
-				ItemSource.AddRange(models);
+				ItemSource.AddRange(models.Where(m => ItemSource.All(i => i.ProjectId != m.ProjectId)).ToList());
 
 				var selectedItem = ItemSource.FirstOrDefault(i => i.ProjectId == ProjectId);
 				if (selectedItem != null)
@@ -232,6 +234,7 @@ namespace FenraLin.ViewModels
 				}
 				
 				IsEmpty = modelList.Any() == false;
+				IsBusy = false;
 			});
 			
 			IsBusy = false;
@@ -258,7 +261,9 @@ namespace FenraLin.ViewModels
 			}
 			
 			IsBusy = true;
+			SkipAmount = 0;
 			
+			_disposable?.Dispose();
 			_disposable = _projectStream.Projects.Subscribe(modelList =>
 			{
 				IsBusy = true;
@@ -286,6 +291,7 @@ namespace FenraLin.ViewModels
 				}
 				
 				IsEmpty = modelList.Any() == false;
+				IsBusy = false;
 			});
 			
 			IsBusy = false;
@@ -323,7 +329,6 @@ namespace FenraLin.ViewModels
 			SelectedProject = (SalaryProjectViewModel) viewModelBase;
 			SelectedProject?.SetSelected(true);
 			WaitAndGoBack();
-			_signal.Set();
 			return true;
 		}
 		
@@ -387,6 +392,7 @@ namespace FenraLin.ViewModels
 			
 			await _navigationHelper.GoBackAsync();
 			
+			_signal.Set();
 			_navigationHelper = null;
 		}
 	}
