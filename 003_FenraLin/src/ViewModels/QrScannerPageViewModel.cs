@@ -45,6 +45,10 @@ namespace FenraLin.ViewModels
                     var helper = new MyGalbemexEncryptionHelper(publicKey, secretKey);
 
                     loggedIn = await _loginService.LoginWithRefreshToken(helper.Decrypt(qrPayload));
+                    if (!loggedIn)
+                    {
+                        await _navHelper.GoBackToRootAsync();
+                    }
                 }
                 catch (Exception ex)
                 {
