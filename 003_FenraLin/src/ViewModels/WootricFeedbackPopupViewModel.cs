@@ -59,8 +59,10 @@ namespace FenraLin.ViewModels
 
         private async void OnSubmit()
         {
-            // Rating is cast directly, so submitting before a rating is chosen throws.
-            await _wootricHandler.SendRating((int)Rating, FeedbackComment);
+            // Submitting does nothing until a rating is chosen.
+            if (!Rating.HasValue)
+                return;
+            await _wootricHandler.SendRating(Rating.Value, FeedbackComment);
             await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
         }
 
