@@ -128,7 +128,7 @@ namespace FenraLin.Views
         private void SetReadLessSettings(ExtLabel label)
         {
             label.FormattedText.Spans[1].Text = string.Empty;
-            label.LineBreakMode = LineBreakMode.NoWrap;
+            label.LineBreakMode = LineBreakMode.WordWrap;
             _isReadMoreActive = true;
         }
 
