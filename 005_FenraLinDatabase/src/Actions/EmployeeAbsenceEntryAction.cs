@@ -30,10 +30,12 @@ namespace FenraLin.Database.Actions
 						var salaryEntries = realm.All<EmployeeAbsenceEntry>().Where(x => x.GroupId == groupId);
 						if (salaryEntries.Any())
 						{
+							// An unmanaged copy of the first row is taken before RemoveRange, so it
+							// survives the removal and serves as the delete marker.
+							var firstEntry = salaryEntries.First();
+							var salaryEntry = new EmployeeAbsenceEntry(firstEntry);
+							salaryEntry.Id = firstEntry.Id;
 							realm.RemoveRange(salaryEntries);
-							// The query is read again after RemoveRange, so the row taken here
-							// comes from the re-evaluated query and not from the removed set.
-							var salaryEntry = salaryEntries.FirstOrDefault();
 							salaryEntry.FlagForDelete();
 							realm.Add(salaryEntry, true);
 						}
@@ -66,12 +68,11 @@ namespace FenraLin.Database.Actions
 		public bool ChangeStatusOfRegistration(string groupId, ApprovalStatus status, string rejectionComment = null) =>
 			_realmProvider.Update(realm =>
 			{
-				// GroupId.Equals throws on a row whose GroupId is null, and a missing group leaves
-				// entry null; neither happens inside the try below.
-				var entry = realm.All<EmployeeAbsenceEntry>().FirstOrDefault(salaryEntry => salaryEntry.GroupId.Equals(groupId));
-				var newEntry = new EmployeeAbsenceEntry(entry);
+				// A missing group leaves entry null; the lookup runs inside the try below.
 				try
 				{
+					var entry = realm.All<EmployeeAbsenceEntry>().FirstOrDefault(salaryEntry => salaryEntry.GroupId == groupId);
+					var newEntry = new EmployeeAbsenceEntry(entry);
 					newEntry.Id = entry.Id;
 					newEntry.ChangeApprovalStatus(status);
 					newEntry.RejectionComment = rejectionComment;
