@@ -29,8 +29,10 @@ namespace FenraLin.Database.Actions
                         var salaryEntries = realm.All<EmployeeSalaryEntry>().Where(x => x.GroupId == groupId);
                         if (salaryEntries.Any())
                         {
+                            var firstEntry = salaryEntries.First();
+                            var salaryEntry = new EmployeeSalaryEntry(firstEntry);
+                            salaryEntry.Id = firstEntry.Id;
                             realm.RemoveRange(salaryEntries);
-                            var salaryEntry = salaryEntries.FirstOrDefault();
                             // The surviving row is re-added as a marker flagged for delete, so the
                             // removal can be sent on the next sync.
                             salaryEntry.FlagForDelete();
@@ -65,12 +67,13 @@ namespace FenraLin.Database.Actions
             string rejectionComment = null) =>
             _realmProvider.Update(realm =>
             {
-                // Runs outside the try: a null GroupId on any scanned row or no matching group
-                // throws instead of returning false.
-                var entry = realm.All<EmployeeSalaryEntry>().FirstOrDefault(salaryEntry => salaryEntry.GroupId.Equals(groupId));
-                var newEntry = new EmployeeSalaryEntry(entry);
                 try
                 {
+                    // No matching group returns false.
+                    var entry = realm.All<EmployeeSalaryEntry>().FirstOrDefault(salaryEntry => salaryEntry.GroupId == groupId);
+                    if (entry == null)
+                        return false;
+                    var newEntry = new EmployeeSalaryEntry(entry);
                     // Copying the Id makes the upsert below overwrite the stored row instead of
                     // inserting a second one.
                     newEntry.Id = entry.Id;
