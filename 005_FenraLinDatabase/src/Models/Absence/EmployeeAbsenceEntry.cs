@@ -143,7 +143,7 @@ namespace FenraLin.Database.Models.Absence
         /// <summary>
         /// Only non-empty arguments are applied.
         /// </summary>
-        public EmployeeAbsenceEntry(string id, string groupId)
+        public EmployeeAbsenceEntry(string id, string groupId) : this()
         {
             if (!string.IsNullOrEmpty(id))
                 Id = id;
