@@ -107,6 +107,7 @@ namespace FenraLin.Database.Models
             Updated = entry.Updated;
             GroupId = entry.GroupId;
             FileInfo = entry.FileInfo;
+            AttachmentId = entry.AttachmentId;
             Name = entry.Name;
             this.Project = entry.Project;
             return this;
