@@ -70,7 +70,9 @@ namespace FenraLin.Database
 			catch (Exception ex)
 			{
 				Console.WriteLine("Problem saving realm key in secure storage: " + ex.Message);
-				return null;
+				Preferences.Set(Keyname, keyAsString);
+				if (!Preferences.ContainsKey(Keyname))
+					throw;
 			}
 
 			return key;
@@ -98,7 +100,7 @@ namespace FenraLin.Database
 			catch (Exception ex)
 			{
 				Console.WriteLine("Problem accessing realm key in secure storage: " + ex.Message);
-				return null;
+				throw;
 			}
 		}
 
