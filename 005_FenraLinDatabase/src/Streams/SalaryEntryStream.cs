@@ -30,9 +30,8 @@ namespace FenraLin.Database.Streams
 
         protected override void SubscribeToData(Realm realm)
         {
-            // This watches SickLeaveEntry, not SalaryEntry, so only changes to sick leave rows
-            // trigger a refresh here.
-            realm.All<SickLeaveEntry>().SubscribeForNotifications((sender, changes, error) =>
+            // This watches SalaryEntry, so changes to salary rows trigger a refresh here.
+            realm.All<SalaryEntry>().SubscribeForNotifications((sender, changes, error) =>
             {
                 if (error != null || changes == null) return;
 
