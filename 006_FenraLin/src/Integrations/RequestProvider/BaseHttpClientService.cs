@@ -189,7 +189,7 @@ namespace FenraLin.Integrations.RequestProvider
             handler.ServerCertificateCustomValidationCallback =
                 (HttpRequestMessage message, X509Certificate2 cert, X509Chain chain, SslPolicyErrors errors) =>
                 {
-                    if (cert.Issuer.Equals("CN=localhost"))
+                    if (cert.Issuer.Equals("CN=localhost") && message.RequestUri != null && message.RequestUri.IsLoopback)
                         return true;
                     return errors == SslPolicyErrors.None;
                 };
