@@ -90,6 +90,9 @@ namespace FenraLin.ViewModels
             var alertNo = _translationProvider.TokenToText("System.No", "Nej");
             if (await Application.Current.MainPage.DisplayAlert(alertTitle, alertMessage, alertYes, alertNo))
             {
+                // Deleting the rows also makes the registrations stream emit an empty list, so the
+                // subscriptions are ended first to keep the subscription from navigating back again.
+                SubscriptionDisposable.Clear();
                 // Other entry types fall through with no delete, but the page still goes back.
                 switch (Entry.Type)
                 {
@@ -145,8 +148,8 @@ namespace FenraLin.ViewModels
                         return;
 
                     var model = modelList.FirstOrDefault();
-                    // No matching item means the entry is gone, for example after a delete, so the
-                    // page closes.
+                    // No matching item means the entry is gone, for example after a sync removed it,
+                    // so the page closes.
                     if (model == null)
                     {
                         GoBack();
