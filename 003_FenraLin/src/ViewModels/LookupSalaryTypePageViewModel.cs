@@ -119,7 +119,6 @@ namespace FenraLin.ViewModels
             SelectedType = (SalaryTypeViewModel)viewModelBase;
             SelectedType?.SetSelected(true);
             OnReturn();
-            _signal.Set();
 
             return true;
         }
@@ -147,10 +146,17 @@ namespace FenraLin.ViewModels
         private async void OnReturn()
         {
             //return DisplayText to away
-            _tcs?.TrySetResult(DeconstructSelectedType);
-            await _navigationHelper.GoBackAsync();
-            // Cleared after going back. The next Lookup sets it again.
-            _navigationHelper = null;
+            try
+            {
+                _tcs?.TrySetResult(DeconstructSelectedType);
+                await _navigationHelper.GoBackAsync();
+                // Cleared after going back. The next Lookup sets it again.
+                _navigationHelper = null;
+            }
+            finally
+            {
+                _signal.Set();
+            }
         }
 
         public class SalaryTypeViewModel : Base.ViewModelBase
