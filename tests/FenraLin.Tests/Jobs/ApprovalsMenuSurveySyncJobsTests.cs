@@ -137,6 +137,10 @@ namespace FenraLin.Tests.Jobs
             await app.Tap($"{online},00 kr.");
             await app.Tap("] Godkend");
             await app.WaitFor("quick question");
+            // Submitting before a rating is chosen does nothing.
+            await app.Tap("Submit Feedback");
+            await Task.Delay(500);
+            Assert.DoesNotContain("unhandled", app.Screen.Render());
             await app.Tap("] 9");
             await app.Do($"type {app.HandleOf("editor:")} Hurtigt at godkende");
             await app.Tap("Submit Feedback");

@@ -155,6 +155,19 @@ namespace FenraLin.Tests.Jobs
 
             await app.Tap($"Overarbejde (timer) | {hours}.5 timer | (img status_pending)");
             await app.WaitFor("Intern udvikling");
+
+            // A form of another type opened in between leaves the entry its project when edited.
+            await app.Do("back");
+            // The menu is still flagged open from the first form, so the first tap closes it.
+            await app.Do($"tap {app.HandleOf("[ + ]")}", $"tap {app.HandleOf("[ + ]")}");
+            await app.Tap("] Arbejde");
+            await app.Tap("] Udlæg (kr.)");
+            await app.Tap("(img cancel)");
+            await app.Tap($"Overarbejde (timer) | {hours}.5 timer");
+            await app.Tap("] Rediger");
+            await app.WaitFor("Projekt | Intern udvikling");
+            await app.Tap("(img cancel)");
+            await app.WaitFor($"Overarbejde (timer) | {hours}.5 timer");
         }
 
         [Fact]
