@@ -32,10 +32,10 @@ namespace FenraLin.ViewModels
         private string groupNameFilter { get; set; }
         public ObservableCollectionExtended<DisplayEntry> EmployeeRegistrationEntries { get; private set; }
 
-        public ApprovalPageCategoryPageViewModel(NavigationHelper navigationHelper, RegistrationsStream realTimeBalanceStream, IConnectivity connectivity) : base (connectivity)
+        public ApprovalPageCategoryPageViewModel(NavigationHelper navigationHelper, RegistrationsStream registrationsStream, IConnectivity connectivity) : base (connectivity)
         {
             _navigationHelper = navigationHelper;
-            _employeeSalaryEntryStream = realTimeBalanceStream;
+            _employeeSalaryEntryStream = registrationsStream;
             _employeeSalaryEntryStream.InitFilters(
                 null,
                 null,

@@ -37,12 +37,12 @@ namespace FenraLin.ViewModels
 
         public ApprovalPageViewModel(
             NavigationHelper navigationHelper, 
-            RegistrationsStream realTimeBalanceStream, 
+            RegistrationsStream registrationsStream, 
             Session session, 
             IConnectivity connectivity) : base(connectivity)
         {
             _navigationHelper = navigationHelper;
-            _employeeSalaryEntryStream = realTimeBalanceStream;
+            _employeeSalaryEntryStream = registrationsStream;
             _employeeSalaryEntryStream.InitFilters(
                 null,
                 null,
