@@ -46,8 +46,8 @@ namespace FenraLin.Database.Streams
             // Query errors are swallowed, leaving the last published list unchanged.
             try
             {
-                var workEntries = _companyAbsenceEntryQuery.All();
-                this._companyAbsenceEntries.OnNext(workEntries.ToList());
+                var companyAbsenceEntries = _companyAbsenceEntryQuery.All();
+                this._companyAbsenceEntries.OnNext(companyAbsenceEntries.ToList());
             }
             catch (Exception)
             {

@@ -11,19 +11,18 @@ using System.Reactive.Subjects;
 namespace FenraLin.Database.Streams
 {
     /// <summary>
-    /// Publishes all employee absence entries; the fields and property named for salary entries
-    /// hold absence entries here.
+    /// Publishes all employee absence entries.
     /// </summary>
     public class EmployeeAbsenceEntryStream : BaseStream
     {
-        private readonly EmployeeAbsenceEntryQuery _salaryEntryQuery;
+        private readonly EmployeeAbsenceEntryQuery _absenceEntryQuery;
 
-        private readonly BehaviorSubject<List<EmployeeAbsenceEntry>> _salaryEntries = new BehaviorSubject<List<EmployeeAbsenceEntry>>(new List<EmployeeAbsenceEntry>());
-        public IObservable<List<EmployeeAbsenceEntry>> SalaryEntries => _salaryEntries;
+        private readonly BehaviorSubject<List<EmployeeAbsenceEntry>> _absenceEntries = new BehaviorSubject<List<EmployeeAbsenceEntry>>(new List<EmployeeAbsenceEntry>());
+        public IObservable<List<EmployeeAbsenceEntry>> AbsenceEntries => _absenceEntries;
 
-        public EmployeeAbsenceEntryStream(RealmProvider realmProvider, EmployeeAbsenceEntryQuery workEntryQuery) : base(realmProvider)
+        public EmployeeAbsenceEntryStream(RealmProvider realmProvider, EmployeeAbsenceEntryQuery absenceEntryQuery) : base(realmProvider)
         {
-            _salaryEntryQuery = workEntryQuery;
+            _absenceEntryQuery = absenceEntryQuery;
             Initialize();
         }
         
@@ -35,7 +34,7 @@ namespace FenraLin.Database.Streams
                 if (error != null || changes == null) return;
                 if (changes.InsertedIndices.Any() || changes.DeletedIndices.Any() ||
                     changes.ModifiedIndices.Any())
-                    NewData("salaryEntry");
+                    NewData("absenceEntry");
             }).DisposeWith(SubscriptionDisposable);
 
             // Initial load so subscribers receive the current rows before any change happens.
@@ -47,8 +46,8 @@ namespace FenraLin.Database.Streams
             // A throwing query keeps the previously published list.
             try
             {
-                var workEntries = _salaryEntryQuery.All();
-                this._salaryEntries.OnNext(workEntries.ToList());
+                var absenceEntries = _absenceEntryQuery.All();
+                this._absenceEntries.OnNext(absenceEntries.ToList());
             }
             catch (Exception)
             {
