@@ -378,13 +378,12 @@ namespace FenraLin.Database.Streams
         /// </summary>
         protected override void SubscribeToData(Realm realm)
         {
-            SubcribeForSickness();
-            SubcribeForVacation();
-            // This subscribes to company absence entries.
-            SubcribeForSick();
-            SubcribeForSalary();
+            SubscribeForSickness();
+            SubscribeForVacation();
+            SubscribeForCompanyAbsence();
+            SubscribeForSalary();
             // This sets up both the employee salary and employee absence subscriptions.
-            SubcribeForEmployeeSalary();
+            SubscribeForEmployeeSalary();
 
             // The first full load uses the source "init", which UpdateData uses to set
             // Initializing.
@@ -476,7 +475,7 @@ namespace FenraLin.Database.Streams
         /// Realm calls this once with null changes for the first result. That case is skipped here,
         /// because SubscribeToData already loads everything through NewData.
         /// </summary>
-        private void SubcribeForSickness()
+        private void SubscribeForSickness()
         {
             SickLeaveEntries.SubscribeForNotifications((sender, changes, error) =>
             {
@@ -523,7 +522,7 @@ namespace FenraLin.Database.Streams
             }).DisposeWith(SubscriptionDisposable);
         }
 
-        private void SubcribeForVacation()
+        private void SubscribeForVacation()
         {
             VacationEntries.SubscribeForNotifications((sender, changes, error) =>
             {
@@ -557,7 +556,7 @@ namespace FenraLin.Database.Streams
             }).DisposeWith(SubscriptionDisposable);
         }
 
-        private void SubcribeForSick()
+        private void SubscribeForCompanyAbsence()
         {
             CompanyAbsenceEntries.SubscribeForNotifications((sender, changes, error) =>
             {
@@ -591,7 +590,7 @@ namespace FenraLin.Database.Streams
             }).DisposeWith(SubscriptionDisposable);
         }
 
-        private void SubcribeForSalary()
+        private void SubscribeForSalary()
         {
             SalaryEntries.SubscribeForNotifications((sender, changes, error) =>
             {
@@ -625,7 +624,7 @@ namespace FenraLin.Database.Streams
             }).DisposeWith(SubscriptionDisposable);
         }
 
-        private void SubcribeForEmployeeSalary()
+        private void SubscribeForEmployeeSalary()
         {
             EmployeeSalaryEntries.SubscribeForNotifications((sender, changes, error) =>
             {
