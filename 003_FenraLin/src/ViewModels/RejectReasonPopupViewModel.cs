@@ -24,13 +24,13 @@ namespace FenraLin.ViewModels
 
         protected override void LoadAllRules()
         {
-            AddRuleToProperty("Rejection message must not be empty", IsMessageEmpty, nameof(Message));
+            AddRuleToProperty("Rejection message must not be empty", HasMessage, nameof(Message));
         }
 
         /// <summary>
-        /// Returns true when the message has text; the rule passes only for a non-empty message.
+        /// The rule passes only for a non-empty message.
         /// </summary>
-        private bool IsMessageEmpty()
+        private bool HasMessage()
         {
             return !string.IsNullOrEmpty(Message);
         }
