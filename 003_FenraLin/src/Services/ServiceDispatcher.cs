@@ -528,25 +528,25 @@ namespace FenraLin.Services
                             {
                                 var realTimeBalance = RealTimeBalanceFactory.Create(balanceGroup);
 
-                                foreach (var payrollSetup in balanceGroup.SubBalanceGroups)
+                                foreach (var subBalanceGroup in balanceGroup.SubBalanceGroups)
                                 {
                                     // A sub-balance is created once per period group only when
                                     // there are two or more period groups. With one or none, a
                                     // single sub-balance is stored and no period values are
                                     // applied. Example: period types 1 and 2 give a CurrentPeriod
                                     // and a NextPeriod sub-balance.
-                                    var hasPeriodGroups = payrollSetup.PeriodGroups.Count > 1;
+                                    var hasPeriodGroups = subBalanceGroup.PeriodGroups.Count > 1;
                                     if (hasPeriodGroups)
                                     {
-                                        foreach (var periodGroup in payrollSetup.PeriodGroups)
+                                        foreach (var periodGroup in subBalanceGroup.PeriodGroups)
                                         {
-                                            var subBalance = RealTimeBalanceFactory.Create(payrollSetup, balanceGroup.BalanceUnit);
+                                            var subBalance = RealTimeBalanceFactory.Create(subBalanceGroup, balanceGroup.BalanceUnit);
                                             realTimeBalance.RealTimeSubBalances.Add(RealTimeSubBalanceFactory(subBalance, periodGroup));
                                         }
                                     }
                                     else
                                     {
-                                        var subBalance = RealTimeBalanceFactory.Create(payrollSetup, balanceGroup.BalanceUnit);
+                                        var subBalance = RealTimeBalanceFactory.Create(subBalanceGroup, balanceGroup.BalanceUnit);
                                         realTimeBalance.RealTimeSubBalances.Add(subBalance);
                                     }
 
@@ -1001,10 +1001,10 @@ namespace FenraLin.Services
             }
         }
 
-        private void doWriteEmployeeAbsenceTypes(Realm realm, List<AbsenceTypeDto> salaryTypes)
+        private void doWriteEmployeeAbsenceTypes(Realm realm, List<AbsenceTypeDto> absenceTypes)
         {
             var now = DateTimeOffset.Now;
-            foreach (var dto in salaryTypes)
+            foreach (var dto in absenceTypes)
             {
                 var absenceType = new EmployeeAbsenceType()
                 {
