@@ -27,17 +27,17 @@ namespace FenraLin.Database.Actions
 					{
 						// Entries sharing a GroupId form one registration; the whole group is
 						// removed and a single row is kept as a delete marker.
-						var salaryEntries = realm.All<EmployeeAbsenceEntry>().Where(x => x.GroupId == groupId);
-						if (salaryEntries.Any())
+						var absenceEntries = realm.All<EmployeeAbsenceEntry>().Where(x => x.GroupId == groupId);
+						if (absenceEntries.Any())
 						{
 							// An unmanaged copy of the first row is taken before RemoveRange, so it
 							// survives the removal and serves as the delete marker.
-							var firstEntry = salaryEntries.First();
-							var salaryEntry = new EmployeeAbsenceEntry(firstEntry);
-							salaryEntry.Id = firstEntry.Id;
-							realm.RemoveRange(salaryEntries);
-							salaryEntry.FlagForDelete();
-							realm.Add(salaryEntry, true);
+							var firstEntry = absenceEntries.First();
+							var absenceEntry = new EmployeeAbsenceEntry(firstEntry);
+							absenceEntry.Id = firstEntry.Id;
+							realm.RemoveRange(absenceEntries);
+							absenceEntry.FlagForDelete();
+							realm.Add(absenceEntry, true);
 						}
 
 						// Returns true even when no entry matched the group, so a missing group is
@@ -49,9 +49,9 @@ namespace FenraLin.Database.Actions
 					// outright, with no delete flag for sync.
 					if (!string.IsNullOrEmpty(entryId))
 					{
-						var salaryEntry = realm.Find<EmployeeAbsenceEntry>(entryId);
-						if (salaryEntry != null)
-							realm.Remove(salaryEntry);
+						var absenceEntry = realm.Find<EmployeeAbsenceEntry>(entryId);
+						if (absenceEntry != null)
+							realm.Remove(absenceEntry);
 
 						return true;
 					}
@@ -71,7 +71,7 @@ namespace FenraLin.Database.Actions
 				// A missing group leaves entry null; the lookup runs inside the try below.
 				try
 				{
-					var entry = realm.All<EmployeeAbsenceEntry>().FirstOrDefault(salaryEntry => salaryEntry.GroupId == groupId);
+					var entry = realm.All<EmployeeAbsenceEntry>().FirstOrDefault(absenceEntry => absenceEntry.GroupId == groupId);
 					var newEntry = new EmployeeAbsenceEntry(entry);
 					newEntry.Id = entry.Id;
 					newEntry.ChangeApprovalStatus(status);
