@@ -116,9 +116,9 @@ namespace FenraLin.ViewModels
 				// the whole requested range. For example, a project valid 1 Jan to 31 Dec passes
 				// for 5 Mar to 10 Mar. A project with no start or end date never passes, because a
 				// lifted comparison with null is false.
-				var sorted = modelList.Where(x => x.SalaryCodes.Any(y => y.Code == SalaryCode) && x.StartDate?.Date <= StartDate.Date && x.EndDate?.Date >= EndDate.Date).ToList();
+				var matchingProjects = modelList.Where(x => x.SalaryCodes.Any(y => y.Code == SalaryCode) && x.StartDate?.Date <= StartDate.Date && x.EndDate?.Date >= EndDate.Date).ToList();
 
-				models.AddRange(sorted
+				models.AddRange(matchingProjects
 					.OrderBy(x => x.Name)
 					.Skip(SkipAmount)
 					.Take(TakeAmount)
@@ -141,10 +141,10 @@ namespace FenraLin.ViewModels
 				
 				// The selection is looked up in the full filtered list, not just the loaded page.
 				// A preselected project beyond the first page is still reported.
-				var selectedType = sorted.FirstOrDefault(x => x.ProjectId == ProjectId);
-				if (selectedType != null)
+				var selectedProject = matchingProjects.FirstOrDefault(x => x.ProjectId == ProjectId);
+				if (selectedProject != null)
 				{
-					var selected = new SalaryProjectViewModel() { ProjectId = selectedType.ProjectId, ProjectNumber = selectedType.ProjectNumber, Name = selectedType.Name };
+					var selected = new SalaryProjectViewModel() { ProjectId = selectedProject.ProjectId, ProjectNumber = selectedProject.ProjectNumber, Name = selectedProject.Name };
 					SelectedProject = selected;
 				}
 
@@ -154,7 +154,7 @@ namespace FenraLin.ViewModels
 					selectedItem.SetSelected(true);
 				}
 				
-				ProjectAmount = sorted.Count;
+				ProjectAmount = matchingProjects.Count;
 				// Suggestions appear only when more than 20 projects match, so short lists stay
 				// uncluttered.
 				if (ProjectAmount > SuggestedAmountStartThreshold)
