@@ -111,13 +111,13 @@ namespace FenraLin.ViewModels
         /// </summary>
         private static TaskCompletionSource<(int, string, bool)> _tcs;
 
-        public static async Task<(int AbsenceCode, string AbsenceType, bool GoBack)> Lookup(NavigationHelper navigationHelper, AbsenceGroup absenceGroup, int absenceCode)
+        public static async Task<(int AbsenceCode, string AbsenceTypeName, bool HoursRegistration)> Lookup(NavigationHelper navigationHelper, AbsenceGroup absenceGroup, int absenceCode)
         {
             _navigationHelper = navigationHelper;
             // Completes any lookup still pending with default values, (0, null, false), so its
             // caller is not left waiting before the shared source is replaced.
             _tcs?.TrySetResult(default);
-            _tcs = new TaskCompletionSource<(int AbsenceCode, string AbsenceType, bool GoBack)>();
+            _tcs = new TaskCompletionSource<(int AbsenceCode, string AbsenceTypeName, bool HoursRegistration)>();
 
             var parms = new NavigationParameters
             {

@@ -335,7 +335,7 @@ namespace FenraLin.ViewModels
 		/// <summary>
 		/// Both the "none" row and an empty selection yield -1.
 		/// </summary>
-		private (int Id, string Name, string ExternalId) DeconstructSelectedType => (SelectedProject?.ProjectId ?? -1, SelectedProject?.Name, SelectedProject?.ProjectNumber);
+		private (int Id, string Name, string ProjectNumber) DeconstructSelectedType => (SelectedProject?.ProjectId ?? -1, SelectedProject?.Name, SelectedProject?.ProjectNumber);
 		
 		private SalaryProjectViewModel _viewModel;
 		// ReSharper disable once MemberCanBePrivate.Global
@@ -345,7 +345,7 @@ namespace FenraLin.ViewModels
 			set => SetProperty(ref _viewModel, value);
 		}
 		
-		private static TaskCompletionSource<(int Id, string Name, string ExternalId)> _tcs;
+		private static TaskCompletionSource<(int Id, string Name, string ProjectNumber)> _tcs;
 		private static NavigationHelper _navigationHelper;
 		
 		/// <summary>
@@ -358,7 +358,7 @@ namespace FenraLin.ViewModels
 		{
 			_navigationHelper = navigationHelper;
 			_tcs?.TrySetResult(default);
-			_tcs = new TaskCompletionSource<(int Id, string Name, string ExternalId)>();
+			_tcs = new TaskCompletionSource<(int Id, string Name, string ProjectNumber)>();
 			
 			var parms = new NavigationParameters
 			{

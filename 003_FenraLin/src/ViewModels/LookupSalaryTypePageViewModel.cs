@@ -31,7 +31,7 @@ namespace FenraLin.ViewModels
         /// Static so that Lookup can await a result set by a page instance it never holds. Only one
         /// lookup is pending at a time.
         /// </summary>
-        private static TaskCompletionSource<(int SalaryTypeCode, string DisplayText, bool AbsenceType)> _tcs;
+        private static TaskCompletionSource<(int SalaryTypeCode, string DisplayText, bool HoursRegistration)> _tcs;
         private static Helpers.NavigationHelper _navigationHelper;
 
 
@@ -123,13 +123,13 @@ namespace FenraLin.ViewModels
             return true;
         }
 
-        public static async Task<(int SalaryTypeCode, string DisplayText, bool AbsenceType)> Lookup(NavigationHelper navigationHelper, int salaryTypeCode)
+        public static async Task<(int SalaryTypeCode, string DisplayText, bool HoursRegistration)> Lookup(NavigationHelper navigationHelper, int salaryTypeCode)
         {
             _navigationHelper = navigationHelper;
             // A pending earlier lookup is completed with default values before it is replaced, so
             // its awaiter does not wait forever.
             _tcs?.TrySetResult(default);
-            _tcs = new TaskCompletionSource<(int SalaryTypeCode, string DisplayText, bool AbsenceType)>();
+            _tcs = new TaskCompletionSource<(int SalaryTypeCode, string DisplayText, bool HoursRegistration)>();
 
             var parms = new NavigationParameters
             {
