@@ -17,7 +17,7 @@ namespace FenraLin.UserControls.Dialog {
         private WootricFeedbackPopup ThisWootricFeedbackPopup;
         private StackLayout Ranking;
         private Grid RatingsContainer;
-        private ExtLabel pinBtn0, pinBtn1, pinBtn2, pinBtn3, pinBtn4, pinBtn5, pinBtn6, pinBtn7, pinBtn8, pinBtn9, pinBtn10;
+        private ExtLabel ratingLabel0, ratingLabel1, ratingLabel2, ratingLabel3, ratingLabel4, ratingLabel5, ratingLabel6, ratingLabel7, ratingLabel8, ratingLabel9, ratingLabel10;
         private StackLayout CommentsLayout;
         private StackLayout CommentsScrollView;
 
@@ -148,30 +148,30 @@ namespace FenraLin.UserControls.Dialog {
                 RatingsContainer.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
             }
 
-            pinBtn0 = CreateRatingLabel(0);
-            pinBtn1 = CreateRatingLabel(1);
-            pinBtn1.HeightRequest = 64;
-            pinBtn2 = CreateRatingLabel(2);
-            pinBtn3 = CreateRatingLabel(3);
-            pinBtn4 = CreateRatingLabel(4);
-            pinBtn5 = CreateRatingLabel(5);
-            pinBtn6 = CreateRatingLabel(6);
-            pinBtn7 = CreateRatingLabel(7);
-            pinBtn8 = CreateRatingLabel(8);
-            pinBtn9 = CreateRatingLabel(9);
-            pinBtn10 = CreateRatingLabel(10);
+            ratingLabel0 = CreateRatingLabel(0);
+            ratingLabel1 = CreateRatingLabel(1);
+            ratingLabel1.HeightRequest = 64;
+            ratingLabel2 = CreateRatingLabel(2);
+            ratingLabel3 = CreateRatingLabel(3);
+            ratingLabel4 = CreateRatingLabel(4);
+            ratingLabel5 = CreateRatingLabel(5);
+            ratingLabel6 = CreateRatingLabel(6);
+            ratingLabel7 = CreateRatingLabel(7);
+            ratingLabel8 = CreateRatingLabel(8);
+            ratingLabel9 = CreateRatingLabel(9);
+            ratingLabel10 = CreateRatingLabel(10);
 
-            RatingsContainer.Children.Add(pinBtn0);
-            RatingsContainer.Children.Add(pinBtn1);
-            RatingsContainer.Children.Add(pinBtn2);
-            RatingsContainer.Children.Add(pinBtn3);
-            RatingsContainer.Children.Add(pinBtn4);
-            RatingsContainer.Children.Add(pinBtn5);
-            RatingsContainer.Children.Add(pinBtn6);
-            RatingsContainer.Children.Add(pinBtn7);
-            RatingsContainer.Children.Add(pinBtn8);
-            RatingsContainer.Children.Add(pinBtn9);
-            RatingsContainer.Children.Add(pinBtn10);
+            RatingsContainer.Children.Add(ratingLabel0);
+            RatingsContainer.Children.Add(ratingLabel1);
+            RatingsContainer.Children.Add(ratingLabel2);
+            RatingsContainer.Children.Add(ratingLabel3);
+            RatingsContainer.Children.Add(ratingLabel4);
+            RatingsContainer.Children.Add(ratingLabel5);
+            RatingsContainer.Children.Add(ratingLabel6);
+            RatingsContainer.Children.Add(ratingLabel7);
+            RatingsContainer.Children.Add(ratingLabel8);
+            RatingsContainer.Children.Add(ratingLabel9);
+            RatingsContainer.Children.Add(ratingLabel10);
 
             var ratingsFrame = new PancakeView
             {
