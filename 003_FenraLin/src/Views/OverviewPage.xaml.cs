@@ -70,9 +70,9 @@ namespace FenraLin.Views
 
             // The tap gesture passes the owning expander as its parameter so its height can follow
             // the new text length.
-            if (((TappedEventArgs)e).Parameter is Expander expder)
+            if (((TappedEventArgs)e).Parameter is Expander expander)
             {
-                expder.ForceUpdateSize();
+                expander.ForceUpdateSize();
             }
         }
         private void OnLabelTapped(object sender, EventArgs e)
@@ -82,11 +82,11 @@ namespace FenraLin.Views
             expander.IsExpanded = !expander.IsExpanded;
 
             var hintLabel = (ExtLabel)expander.FindByName("hintText");
-            var heightrequestSet = !string.IsNullOrEmpty(hintLabel?.FormattedText?.Spans[0]?.Text);
+            var hasHintText = !string.IsNullOrEmpty(hintLabel?.FormattedText?.Spans[0]?.Text);
 
             if (expander.IsExpanded)
             {
-                if (heightrequestSet)
+                if (hasHintText)
                 {
                     // Only hints longer than 100 characters get the "read more" link; a
                     // 100-character hint is shown in full.
