@@ -57,7 +57,7 @@ namespace FenraLin.Services
         private readonly ILanguageService _languageService;
         private readonly AppInitialization _appInitialization;
         private readonly INotificationManager _notificationManager;
-        private bool _hasAbsenceRegistrations;
+        private bool _hasUnsyncedRegistrations;
         private bool _shouldRunAgain;
 
         public ServiceDispatcher(
@@ -137,8 +137,8 @@ namespace FenraLin.Services
                 // PushSyncRegistrations reads this flag, so this check has to run before
                 // SyncWithGalbemex in each cycle; otherwise the push acts on the previous cycle's
                 // value.
-                _hasAbsenceRegistrations = _databaseAction.AnyRegistrationsMissingSynchronization();
-                if (_hasAbsenceRegistrations)
+                _hasUnsyncedRegistrations = _databaseAction.AnyRegistrationsMissingSynchronization();
+                if (_hasUnsyncedRegistrations)
                 {
                     // Payroll status is queried only when something waits to be pushed. A running
                     // payroll then cancels the whole sync, pulls included.
@@ -285,7 +285,7 @@ namespace FenraLin.Services
         {
             // Uses the flag set by CheckSyncAllowed. When it is false nothing is pushed and no
             // pull is forced.
-            if (!_hasAbsenceRegistrations) return false;
+            if (!_hasUnsyncedRegistrations) return false;
 
             DateTime pushStart = DateTime.Now;
             var didFullPush = false;
