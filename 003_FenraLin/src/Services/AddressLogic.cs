@@ -127,18 +127,18 @@ namespace FenraLin.Services
         /// </summary>
         public async Task<Queue<TAddressType>> LoadOldResults()
         {
-            string sessionAsText = null;
+            string resultsAsText = null;
             try
             {
-                sessionAsText = await _storage.GetAsync(ResultsKey).ConfigureAwait(false);
+                resultsAsText = await _storage.GetAsync(ResultsKey).ConfigureAwait(false);
             }
             catch
             {
                 // ignored
             }
 
-            if (sessionAsText != null)
-                return JsonConvert.DeserializeObject<Queue<TAddressType>>(sessionAsText);
+            if (resultsAsText != null)
+                return JsonConvert.DeserializeObject<Queue<TAddressType>>(resultsAsText);
             return new Queue<TAddressType>();
         }
 
@@ -147,10 +147,10 @@ namespace FenraLin.Services
         /// </summary>
         private async Task Save(Queue<TAddressType> cache)
         {
-            var sessionAsText = JsonConvert.SerializeObject(cache);
+            var resultsAsText = JsonConvert.SerializeObject(cache);
             try
             {
-                await _storage.SetAsync(ResultsKey, sessionAsText).ConfigureAwait(false);
+                await _storage.SetAsync(ResultsKey, resultsAsText).ConfigureAwait(false);
             }
             catch
             {
