@@ -16,7 +16,7 @@ namespace FenraLin.Services
     public class AuditProvider : IDisposable
     {
         private AuditAction _auditAction;
-        private List<AuditQueue> _audits = new List<AuditQueue>();
+        private List<QueuedAudit> _audits = new List<QueuedAudit>();
 
         public AuditProvider(AuditAction auditAction)
         {
@@ -61,7 +61,7 @@ namespace FenraLin.Services
         /// </summary>
         public void LogToRealm(AuditType auditType, string description, bool isConsoleOnly, Exception ex = null)
         {
-            _audits.Add(new AuditQueue
+            _audits.Add(new QueuedAudit
             {
                 AuditType = auditType,
                 Description = description,
@@ -71,7 +71,7 @@ namespace FenraLin.Services
             Log(auditType.ToString(), description, isConsoleOnly, ex);
         }
 
-        private class AuditQueue
+        private class QueuedAudit
         {
             public AuditType AuditType;
             public String Description;
