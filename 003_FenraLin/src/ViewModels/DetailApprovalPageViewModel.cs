@@ -228,13 +228,13 @@ namespace FenraLin.ViewModels
                     // A model is either a salary or an absence entry; both checks run, but only
                     // the one matching the runtime type adds rows, and the project row is added
                     // for either.
-                    var model2 = model as EmployeeSalaryDisplayEntry;
-                    if (model2 != null)
+                    var salaryEntry = model as EmployeeSalaryDisplayEntry;
+                    if (salaryEntry != null)
                     {
-                        Entry = model2;
+                        Entry = salaryEntry;
                         // For hour and day resources every element row is labelled with the unit
                         // instead of its own description.
-                        userInputs = model2.Elements.Select(input => new UserInput()
+                        userInputs = salaryEntry.Elements.Select(input => new UserInput()
                         {
                             Name = Entry.ResourceType switch
                             {
@@ -247,10 +247,10 @@ namespace FenraLin.ViewModels
                         }).ToList();
                     }
 
-                    var model3 = model as EmployeeAbsenceDisplayEntry;
-                    if (model3 != null)
+                    var absenceEntry = model as EmployeeAbsenceDisplayEntry;
+                    if (absenceEntry != null)
                     {
-                        Entry = model3;
+                        Entry = absenceEntry;
 
                         // The time span row is shown only when both times are set, so a whole-day
                         // absence with zero times gets no span row.
@@ -264,14 +264,14 @@ namespace FenraLin.ViewModels
                         // one total row; this changes the first element of the model itself, so a
                         // second emission of the same model instances would add the durations
                         // again.
-                        var masterElement = model3.Elements.FirstOrDefault();
+                        var masterElement = absenceEntry.Elements.FirstOrDefault();
                         if (masterElement is not null)
                         {
                             // Starting at 1 keeps the first element from being counted twice, e.g.
                             // durations 7.5, 7.5 and 3 give a total of 18 on the first element.
-                            for (int index = 1; index < model3.Elements.Count; index++)
+                            for (int index = 1; index < absenceEntry.Elements.Count; index++)
                             {
-                                masterElement.Duration += model3.Elements[index].Duration;
+                                masterElement.Duration += absenceEntry.Elements[index].Duration;
                             }
 
                             userInputs.Add(new UserInput()
