@@ -92,11 +92,11 @@ namespace FenraLin.ViewModels
         public override void Initialize(INavigationParameters parameters)
         {
             // Requires a "Grouping" parameter; without it the indexer or the cast throws.
-            var groupName = (ApprovalPageViewModel.Grouping) parameters["Grouping"];
-            groupNameFilter = groupName.Title;
+            var grouping = (ApprovalPageViewModel.Grouping) parameters["Grouping"];
+            groupNameFilter = grouping.Title;
 
             // Shows the passed-in values straight away, before the stream produces anything.
-            EmployeeRegistrationEntries.Load(groupName.Values);
+            EmployeeRegistrationEntries.Load(grouping.Values);
             
             base.Initialize(parameters);
             InitStreams();
@@ -110,11 +110,11 @@ namespace FenraLin.ViewModels
                 SubscriptionDisposable.Dispose();
         }
 
-        public async void GoToDetailView(DisplayEntry selectedDate)
+        public async void GoToDetailView(DisplayEntry selectedEntry)
         {
             var parms = new NavigationParameters
             {
-                { "EmployeeSalaryDisplayEntry",  selectedDate}
+                { "EmployeeSalaryDisplayEntry",  selectedEntry}
             };
 
             await _navigationHelper.SafeNavigateAsync("DetailApprovalPage", parms, useModalNavigation:true);

@@ -330,15 +330,15 @@ namespace FenraLin.ViewModels
             System.Console.WriteLine($"{((DisplayEntry)ItemSelected)?.Type.ToString()} has been selected"); 
                 
             // Salary entries open the salary detail; every other type opens the absence detail.
-            if (ItemSelected is DisplayEntry dis)
+            if (ItemSelected is DisplayEntry selectedEntry)
             {
-                switch (dis.Type)
+                switch (selectedEntry.Type)
                 {
                     case DisplayType.Salary:
-                        await DetailSalaryPageViewModel.ShowDetail(_navigationHelper, dis);
+                        await DetailSalaryPageViewModel.ShowDetail(_navigationHelper, selectedEntry);
                         break;
                     default:
-                        await DetailAbsencePageViewModel.ShowDetail(_navigationHelper, dis);
+                        await DetailAbsencePageViewModel.ShowDetail(_navigationHelper, selectedEntry);
                         break;
                 }
             }
