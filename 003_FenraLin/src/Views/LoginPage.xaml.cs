@@ -93,10 +93,9 @@ namespace FenraLin.Views
             // VerticalThickness is top plus bottom, so Margin 0,64 gives 128/2 = 64. Starting from
             // the live value lets an interrupted animation continue without a jump.
             var current = Logo.Margin.VerticalThickness/2;
-            const uint target = 8;
-            var animation = new Animation(value => Logo.Margin = new Thickness(0, value), current, (double) target);
+            var animation = new Animation(value => Logo.Margin = new Thickness(0, value), current, AnimationData.LoginPage.CompressedThickness);
 
-            animation.Commit(this, "CompressAnimation", 16, 350, Easing.CubicInOut);
+            animation.Commit(this, "CompressAnimation", AnimationData.FrameRate, AnimationData.LoginPage.CompressionDuration, Easing.CubicInOut);
             // Stops a running decompress so the two animations do not both set Logo.Margin.
             this.AbortAnimation("DecompressAnimation");
         }
@@ -104,10 +103,9 @@ namespace FenraLin.Views
         private void DecompressLayout(object o, FocusEventArgs f)
         {
             var current = Logo.Margin.VerticalThickness/2;
-            const uint target = 64;
-            var animation = new Animation(value => Logo.Margin = new Thickness(0, value), current, (double) target);
+            var animation = new Animation(value => Logo.Margin = new Thickness(0, value), current, AnimationData.LoginPage.DecompressedThickness);
    
-            animation.Commit(this, "DecompressAnimation", 16, 350, Easing.CubicInOut);
+            animation.Commit(this, "DecompressAnimation", AnimationData.FrameRate, AnimationData.LoginPage.CompressionDuration, Easing.CubicInOut);
         }
 
         LoginState Show2FacAuthentication()
@@ -119,8 +117,8 @@ namespace FenraLin.Views
             PinCodeEntry.Focus();
 
             // Starts 250 units above its layout position and springs down to 0 over 1000 ms.
-            TwoFacAuthenticationDialog.TranslationY = -250;
-            TwoFacAuthenticationDialog.TranslateTo(0, 0, 1000, Easing.SpringOut);
+            TwoFacAuthenticationDialog.TranslationY = AnimationData.LoginPage.StartPositionY;
+            TwoFacAuthenticationDialog.TranslateTo(AnimationData.LoginPage.EndPositionXy, AnimationData.LoginPage.EndPositionXy, AnimationData.LoginPage.DropDownDuration, Easing.SpringOut);
 
             return LoginState.TwoFacStep;
         }
