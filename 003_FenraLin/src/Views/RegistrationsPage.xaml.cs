@@ -46,22 +46,22 @@ namespace FenraLin.Views
             calendar.MonthChanged += Calendar_MonthChanged;
             // A zero-length fade sets opacity to 0 at once, so each time the page appears the
             // cover and pane start fully transparent.
-            this.BoxCover.FadeTo(0, 0);
-            this.ButtonPane.FadeTo(0, 0);
+            this.BoxCover.FadeTo(AnimationData.FabData.BoxCoverFadeOut, 0);
+            this.ButtonPane.FadeTo(AnimationData.FabData.ButtonPaneFadeOut, 0);
         }
 
         private async void Button_OnPressed(object sender, EventArgs e)
         {
             this.RegistrationsFabPancake.CancelAnimations();
             await Task.WhenAll(
-                this.RegistrationsFab.ScaleTo(0.9, 350, Easing.SpringOut),
+                this.RegistrationsFab.ScaleTo(AnimationData.FabData.ScaleOnPressed, 350, Easing.SpringOut),
                 this.RegistrationsFab.RotateTo(45, 350, Easing.SpringOut));
         }
 
         private async void Button_OnReleased(object sender, EventArgs e)
         {
             this.RegistrationsFabPancake.CancelAnimations();
-            await this.RegistrationsFabPancake.ScaleTo(1, 350, Easing.SpringOut);
+            await this.RegistrationsFabPancake.ScaleTo(AnimationData.FabData.ScaleOnRelease, 350, Easing.SpringOut);
         }
 
         /// <summary>
@@ -74,9 +74,9 @@ namespace FenraLin.Views
             this.RegistrationsFabPancake.CancelAnimations();
 
             if (this._fabIsFaded)
-                await this.RegistrationsFabPancake.FadeTo(1, 2000, Easing.SinIn);
+                await this.RegistrationsFabPancake.FadeTo(1, AnimationData.FabData.FabButtonFadeInDuration, Easing.SinIn);
             else
-                await this.RegistrationsFabPancake.FadeTo(.1, 250, Easing.SinOut);
+                await this.RegistrationsFabPancake.FadeTo(.1, AnimationData.FabData.FabButtonFadeOutDuration, Easing.SinOut);
 
             _fabIsFaded = !_fabIsFaded;
         }
@@ -107,9 +107,9 @@ namespace FenraLin.Views
             await Task.Delay(10);
 
             await Task.WhenAll(
-                this.BoxCover.FadeTo(0, 250, Easing.SinInOut),
-                this.RegistrationsFabPancake.ScaleTo(1, 250, Easing.SpringOut),
-                this.ButtonPane.FadeTo(0, 350, Easing.SinInOut),
+                this.BoxCover.FadeTo(AnimationData.FabData.BoxCoverFadeOut, AnimationData.FabData.BoxCoverFadeDuration, Easing.SinInOut),
+                this.RegistrationsFabPancake.ScaleTo(AnimationData.FabData.ScaleOnRelease, AnimationData.FabData.FabButtonScaleDuration, Easing.SpringOut),
+                this.ButtonPane.FadeTo(AnimationData.FabData.ButtonPaneFadeOut, AnimationData.FabData.ButtonPaneFadeDuration, Easing.SinInOut),
                 this.RegistrationsFab.RotateTo(0, 350, Easing.CubicOut));
             
             Console.WriteLine("Fade out done.");
@@ -139,9 +139,9 @@ namespace FenraLin.Views
             this.BoxCover.IsEnabled = true;
             this.ButtonPane.IsEnabled = true;
             await Task.WhenAll(
-                this.RegistrationsFabPancake.ScaleTo(1.2, 250, Easing.SpringOut),
-                this.ButtonPane.FadeTo(1, 350, Easing.SpringOut),
-                this.BoxCover.FadeTo(.5, 250, Easing.SinInOut));
+                this.RegistrationsFabPancake.ScaleTo(AnimationData.FabData.ScaleOnClicked, AnimationData.FabData.FabButtonScaleDuration, Easing.SpringOut),
+                this.ButtonPane.FadeTo(AnimationData.FabData.ButtonPaneFadeIn, AnimationData.FabData.ButtonPaneFadeDuration, Easing.SpringOut),
+                this.BoxCover.FadeTo(AnimationData.FabData.BoxCoverFadeIn, AnimationData.FabData.BoxCoverFadeDuration, Easing.SinInOut));
         }
 
         private void Calendar_MonthChanged(object sender, MonthChangedEventArgs e)
