@@ -82,7 +82,7 @@ namespace FenraLin.UserControls.Dialog {
             // constraint, and the scroll view grows from 0 to that height over 1000 ms.
             var finalHeight = CommentsLayout.Measure(1000, 1000, MeasureFlags.IncludeMargins).Request.Height;
             var sizeAnimation = new Animation(v => CommentsScrollView.HeightRequest = v, 0, finalHeight, Easing.CubicInOut);
-            sizeAnimation.Commit(this, "animateInComments", length: 1000, rate: 16);
+            sizeAnimation.Commit(this, "animateInComments", length: 1000, rate: Views.AnimationData.FrameRate);
         }
 
         private void InitializeComponent()
