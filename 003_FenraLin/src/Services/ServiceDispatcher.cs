@@ -407,7 +407,7 @@ namespace FenraLin.Services
             try
             {
                 List<RealTimeSaldiDTO> realTimeBalancesDTOs = await GetRTSFromApi();
-                _auditProvider.Log("RTS Pull performance", $"{((DateTimeOffset)DateTime.Now - pullStart).Seconds} seconds", false);
+                _auditProvider.Log("RTS Pull performance", $"{(DateTimeOffset.Now - pullStart).Seconds} seconds", false);
 
                 // An empty response writes nothing and leaves lastRTSSyncAt unchanged, so the
                 // stored balances are kept and the pull is tried again on the next sync.
@@ -427,7 +427,7 @@ namespace FenraLin.Services
             var start = DateTimeOffset.Now;
             List<SalaryRegistrationDataExtended> dtos = await _hrService.GetSalaryRegistrationsByEmployees(_session.OrganisationId, 0, _session.JwtToken, _session.IsBgUser);
             _auditProvider.Log("SYNC", $"Received {dtos.Count} employee registrations from Galbemex");
-            _auditProvider.Log("Employee registrations performance: ", $"{((DateTimeOffset)DateTime.Now - start).Seconds} seconds", false);
+            _auditProvider.Log("Employee registrations performance: ", $"{(DateTimeOffset.Now - start).Seconds} seconds", false);
             return dtos;
         }
 
@@ -436,7 +436,7 @@ namespace FenraLin.Services
             var start = DateTimeOffset.Now;
             List<AbsenceRegistrationDataExtended> dtos = await _hrService.GetAbsenceRegistrationsByEmployees(_session.OrganisationId, 0, _session.JwtToken, _session.IsBgUser);
             _auditProvider.Log("SYNC", $"Received {dtos.Count} employee registrations from Galbemex");
-            _auditProvider.Log("Employee registrations performance: ", $"{((DateTimeOffset)DateTime.Now - start).Seconds} seconds", false);
+            _auditProvider.Log("Employee registrations performance: ", $"{(DateTimeOffset.Now - start).Seconds} seconds", false);
             return dtos;
         }
 
@@ -445,7 +445,7 @@ namespace FenraLin.Services
             var start = DateTimeOffset.Now;
             List<ApiSalaryType> dtos = await _hrService.GetAllSalaryTypesInOrganisation(_session.OrganisationId, _session.JwtToken, _session.IsBgUser);
             _auditProvider.Log("SYNC", $"Received {dtos.Count} employee SALARY TYPE from Galbemex");
-            _auditProvider.Log("Salary type pull performance: ", $"{((DateTimeOffset)DateTime.Now - start).Seconds} seconds", false);
+            _auditProvider.Log("Salary type pull performance: ", $"{(DateTimeOffset.Now - start).Seconds} seconds", false);
             return dtos;
         }
         private async Task<List<AbsenceTypeDto>> doLeaderAbsenceTypes()
@@ -453,7 +453,7 @@ namespace FenraLin.Services
             var start = DateTimeOffset.Now;
             List<AbsenceTypeDto> dtos = await _absenceService.GetAllAbsenceTypesInOrganisation(_session.OrganisationId, _session.HrEmployeeId, _session.JwtToken, _session.IsBgUser);
             _auditProvider.Log("SYNC", $"Received {dtos.Count} employee registrations from Galbemex");
-            _auditProvider.Log("Employee registrations performance: ", $"{((DateTimeOffset)DateTime.Now - start).Seconds} seconds", false);
+            _auditProvider.Log("Employee registrations performance: ", $"{(DateTimeOffset.Now - start).Seconds} seconds", false);
             return dtos;
         }
 
