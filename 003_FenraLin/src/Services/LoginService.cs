@@ -149,11 +149,11 @@ namespace FenraLin.Services
 
 
             var features = new List<Feature>();
-            if (user.SecurityFunctions.CrudSecurity.Any(x => x.Key == "MyAbsences")) features.Add(Feature.Absence);
-            if (user.SecurityFunctions.CrudSecurity.Any(x => x.Key == "MyVariables")) features.Add(Feature.Salary);
+            if (user.SecurityFunctions.CrudSecurity.Any(x => x.Key == SecurityFunctionStrings.EmployeeAbsence)) features.Add(Feature.Absence);
+            if (user.SecurityFunctions.CrudSecurity.Any(x => x.Key == SecurityFunctionStrings.EmployeeSalary)) features.Add(Feature.Salary);
 
             LoginType loginType = LoginType.Undefined;
-            if (user.SecurityFunctions.CrudSecurity.ContainsKey("MyAbsences") && user.SecurityFunctions.CrudSecurity.ContainsKey("MyVariables"))
+            if (user.SecurityFunctions.CrudSecurity.ContainsKey(SecurityFunctionStrings.EmployeeAbsence) && user.SecurityFunctions.CrudSecurity.ContainsKey(SecurityFunctionStrings.EmployeeSalary))
             {
                 loginType = LoginType.Employee;
                 if (user.SecurityFunctions.BooleanSecurity.ContainsKey("ApproveItems")) loginType = LoginType.EmployeeWithLeaderPrivillige;
