@@ -379,7 +379,7 @@ namespace FenraLin
 
         private bool isiOS() {
             // Compared against the plain platform name string that Xamarin.Forms reports.
-            return Device.RuntimePlatform == "iOS";
+            return Device.RuntimePlatform == Device.iOS;
         }
     }
 }

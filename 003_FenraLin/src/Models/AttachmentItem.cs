@@ -70,7 +70,7 @@ namespace FenraLin.Models
 
             // iOS opens through the given opener, which must then be non-null; other platforms use
             // the system launcher.
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
                 iosFileOpener.OpenPath(filePath);
             else
                 await Launcher.OpenAsync(new OpenFileRequest { File = new ReadOnlyFile(filePath) });
