@@ -59,7 +59,7 @@ namespace FenraLin.ViewModels
         public event EventHandler ProjectsLoaded;
 
         private IDisposable _disposable;
-        private IDisposable _disposable2;
+        private IDisposable _suggestionsSubscription;
 
         public DynamicData.Binding.ObservableCollectionExtended<AbsenceProjectViewModel> ItemSource { get; set; } =
             new DynamicData.Binding.ObservableCollectionExtended<AbsenceProjectViewModel>();
@@ -96,7 +96,7 @@ namespace FenraLin.ViewModels
             if (disposing)
             {
                 _disposable?.Dispose();
-                _disposable2?.Dispose();
+                _suggestionsSubscription?.Dispose();
             }
 
             base.Dispose(disposing);
@@ -210,7 +210,7 @@ namespace FenraLin.ViewModels
             switch (Group)
             {
                 case AbsenceGroup.Vacation:
-                    _disposable2 = _vacationEntryStream.VacationEntries.Subscribe(vacation =>
+                    _suggestionsSubscription = _vacationEntryStream.VacationEntries.Subscribe(vacation =>
                     {
                         var ids = vacation.Where(x => x.AbsenceType?.AbsenceCode == parsedCode && x.Project != null);
                         // Entries are ordered newest first before being reduced to one per
@@ -236,7 +236,7 @@ namespace FenraLin.ViewModels
                     });
                     break;
                 case AbsenceGroup.SickLeave:
-                    _disposable2 = _sickLeaveEntryStream.SickLeaveEntries.Subscribe(sickLeave =>
+                    _suggestionsSubscription = _sickLeaveEntryStream.SickLeaveEntries.Subscribe(sickLeave =>
                     {
                         var ids = sickLeave.Where(x => x.AbsenceType?.AbsenceCode == parsedCode && x.Project != null);
                         var viewmodelitems = ids.OrderByDescending(x => x.Updated).DistinctBy(x => x.Project.ProjectId)
@@ -258,7 +258,7 @@ namespace FenraLin.ViewModels
                     });
                     break;
                 case AbsenceGroup.CompanyAbsence:
-                    _disposable2 = _companyAbsenceEntryStream.CompanyAbsenceEntry.Subscribe(companyAbsence =>
+                    _suggestionsSubscription = _companyAbsenceEntryStream.CompanyAbsenceEntry.Subscribe(companyAbsence =>
                     {
                         var ids = companyAbsence.Where(x => x.AbsenceType?.AbsenceCode == parsedCode && x.Project != null);
                         var viewmodelitems = ids.OrderByDescending(x => x.Updated).DistinctBy(x => x.Project.ProjectId)
@@ -415,8 +415,8 @@ namespace FenraLin.ViewModels
         /// </summary>
         private (int ProjectId, string ProjectName, string ProjectNumber) DeconstructSelectedType => (SelectedProject?.ProjectId ?? -1, SelectedProject?.Name, SelectedProject?.ProjectNumber);
 
-        private AbsenceProjectViewModel _viewModel;
-        public AbsenceProjectViewModel SelectedProject { get => _viewModel; set => SetProperty(ref _viewModel, value); }
+        private AbsenceProjectViewModel _selectedProject;
+        public AbsenceProjectViewModel SelectedProject { get => _selectedProject; set => SetProperty(ref _selectedProject, value); }
 
         #region modal
 

@@ -101,11 +101,11 @@ namespace FenraLin.ViewModels
 
         public AbsenceTypeViewModel? SelectedType
         {
-            get => _viewModel;
-            set => SetProperty(ref _viewModel, value);
+            get => _selectedType;
+            set => SetProperty(ref _selectedType, value);
         }
 
-        private AbsenceTypeViewModel? _viewModel;
+        private AbsenceTypeViewModel? _selectedType;
         /// <summary>
         /// Static, so only one lookup can be pending at a time across all page instances.
         /// </summary>

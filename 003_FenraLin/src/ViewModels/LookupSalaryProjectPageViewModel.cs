@@ -61,7 +61,7 @@ namespace FenraLin.ViewModels
 		private int SkipAmount { get; set; }
 		
 		private IDisposable _disposable;
-		private IDisposable _disposable2;
+		private IDisposable _suggestionsSubscription;
 		
 		public LookupSalaryProjectPageViewModel(ProjectStream projectStream, SalaryEntryStream salaryEntryStream, ITranslationProvider translationProvider, IConnectivity connectivity) : base(connectivity)
 		{
@@ -79,7 +79,7 @@ namespace FenraLin.ViewModels
 			if (disposing)
 			{
 				_disposable?.Dispose();
-				_disposable2?.Dispose();
+				_suggestionsSubscription?.Dispose();
 			}
 			base.Dispose(disposing);
 		}
@@ -168,7 +168,7 @@ namespace FenraLin.ViewModels
 		{
 			// If the code does not parse, parsedCode stays 0.
 			int.TryParse(SalaryCode, out int parsedCode);
-			_disposable2 = _salaryEntryStream.SalaryEntries.Subscribe(salary =>
+			_suggestionsSubscription = _salaryEntryStream.SalaryEntries.Subscribe(salary =>
 			{
 				// These are the most recently updated entries for this salary code, one per
 				// project, at most five.
@@ -337,12 +337,12 @@ namespace FenraLin.ViewModels
 		/// </summary>
 		private (int Id, string Name, string ProjectNumber) DeconstructSelectedType => (SelectedProject?.ProjectId ?? -1, SelectedProject?.Name, SelectedProject?.ProjectNumber);
 		
-		private SalaryProjectViewModel _viewModel;
+		private SalaryProjectViewModel _selectedProject;
 		// ReSharper disable once MemberCanBePrivate.Global
 		public SalaryProjectViewModel SelectedProject
 		{
-			get => _viewModel;
-			set => SetProperty(ref _viewModel, value);
+			get => _selectedProject;
+			set => SetProperty(ref _selectedProject, value);
 		}
 		
 		private static TaskCompletionSource<(int Id, string Name, string ProjectNumber)> _tcs;

@@ -26,7 +26,7 @@ namespace FenraLin.ViewModels
         /// </summary>
         private readonly AutoResetEvent _signal = new AutoResetEvent(true);
         private IDisposable _disposable;
-        private SalaryTypeViewModel _viewModel;
+        private SalaryTypeViewModel _selectedType;
         /// <summary>
         /// Static so that Lookup can await a result set by a page instance it never holds. Only one
         /// lookup is pending at a time.
@@ -96,8 +96,8 @@ namespace FenraLin.ViewModels
 
         public SalaryTypeViewModel SelectedType
         {
-            get => _viewModel;
-            set => SetProperty(ref _viewModel, value);
+            get => _selectedType;
+            set => SetProperty(ref _selectedType, value);
         }
 
         public override void OnNavigatedFrom(INavigationParameters parameters)
