@@ -212,10 +212,10 @@ namespace FenraLin.ViewModels
                 case AbsenceGroup.Vacation:
                     _suggestionsSubscription = _vacationEntryStream.VacationEntries.Subscribe(vacation =>
                     {
-                        var ids = vacation.Where(x => x.AbsenceType?.AbsenceCode == parsedCode && x.Project != null);
+                        var entriesWithProject = vacation.Where(x => x.AbsenceType?.AbsenceCode == parsedCode && x.Project != null);
                         // Entries are ordered newest first before being reduced to one per
                         // project, and at most five are kept.
-                        var viewmodelitems = ids.OrderByDescending(x => x.Updated).DistinctBy(x => x.Project.ProjectId)
+                        var viewmodelitems = entriesWithProject.OrderByDescending(x => x.Updated).DistinctBy(x => x.Project.ProjectId)
                             .Take(SuggestedAmount).Select(x => new AbsenceProjectViewModel
                                 {ProjectId = x.Project.ProjectId, ProjectNumber = x.Project.ProjectNumber, Name = x.Project.Name});
                         using (SuggestedItems.SuspendNotifications())
@@ -238,8 +238,8 @@ namespace FenraLin.ViewModels
                 case AbsenceGroup.SickLeave:
                     _suggestionsSubscription = _sickLeaveEntryStream.SickLeaveEntries.Subscribe(sickLeave =>
                     {
-                        var ids = sickLeave.Where(x => x.AbsenceType?.AbsenceCode == parsedCode && x.Project != null);
-                        var viewmodelitems = ids.OrderByDescending(x => x.Updated).DistinctBy(x => x.Project.ProjectId)
+                        var entriesWithProject = sickLeave.Where(x => x.AbsenceType?.AbsenceCode == parsedCode && x.Project != null);
+                        var viewmodelitems = entriesWithProject.OrderByDescending(x => x.Updated).DistinctBy(x => x.Project.ProjectId)
                             .Take(SuggestedAmount).Select(x => new AbsenceProjectViewModel
                                 {ProjectId = x.Project.ProjectId, ProjectNumber = x.Project.ProjectNumber, Name = x.Project.Name});
                         using (SuggestedItems.SuspendNotifications())
@@ -260,8 +260,8 @@ namespace FenraLin.ViewModels
                 case AbsenceGroup.CompanyAbsence:
                     _suggestionsSubscription = _companyAbsenceEntryStream.CompanyAbsenceEntry.Subscribe(companyAbsence =>
                     {
-                        var ids = companyAbsence.Where(x => x.AbsenceType?.AbsenceCode == parsedCode && x.Project != null);
-                        var viewmodelitems = ids.OrderByDescending(x => x.Updated).DistinctBy(x => x.Project.ProjectId)
+                        var entriesWithProject = companyAbsence.Where(x => x.AbsenceType?.AbsenceCode == parsedCode && x.Project != null);
+                        var viewmodelitems = entriesWithProject.OrderByDescending(x => x.Updated).DistinctBy(x => x.Project.ProjectId)
                             .Take(SuggestedAmount).Select(x => new AbsenceProjectViewModel
                                 {ProjectId = x.Project.ProjectId, ProjectNumber = x.Project.ProjectNumber, Name = x.Project.Name});
                         using (SuggestedItems.SuspendNotifications())
