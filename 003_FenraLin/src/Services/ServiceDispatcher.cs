@@ -205,10 +205,10 @@ namespace FenraLin.Services
                 // A failed download still stores a record: an empty file named file_not.found with
                 // Id 1. Add with update overwrites by primary key, so every missing file shares
                 // that one placeholder record.
-                var ans = await _hrService.GetFile(_session.JwtToken, new GetFileAttachment(_session.OrganisationId, fileId, _session.HrEmployeeId), _session.IsBgUser);
-                file.FileData = ans.FileData;
-                file.Id = ans.Id;
-                file.FileName = ans.FileName;
+                var fetched = await _hrService.GetFile(_session.JwtToken, new GetFileAttachment(_session.OrganisationId, fileId, _session.HrEmployeeId), _session.IsBgUser);
+                file.FileData = fetched.FileData;
+                file.Id = fetched.Id;
+                file.FileName = fetched.FileName;
             }
             catch (HttpRequestException)
             {
@@ -1667,14 +1667,14 @@ namespace FenraLin.Services
             return true;
         }
 
-        private async Task<(bool, int?)> PushPendingFile(Realm realm, int fileInfo, SalaryEntry parent)
+        private async Task<(bool, int?)> PushPendingFile(Realm realm, int attachmentId, SalaryEntry parent)
         {
             // Looks up the file by primary key; null means no local copy exists.
-            var file = realm.Find<FileAttachment>(fileInfo);
+            var file = realm.Find<FileAttachment>(attachmentId);
 
             if (file == null)
             {
-                return (true, fileInfo);
+                return (true, attachmentId);
             }
 
             PostFileAttachment postFile = file.CopyFrom(_session);

@@ -107,9 +107,9 @@ namespace FenraLin.Database.Actions
                     }
 
                     // An unknown absenceCode leaves AbsenceType null and still saves.
-                    var at = x.All<AbsenceType>().FirstOrDefault(a => a.AbsenceCode == absenceCode);
+                    var absenceType = x.All<AbsenceType>().FirstOrDefault(a => a.AbsenceCode == absenceCode);
 
-                    record.AbsenceType = at;
+                    record.AbsenceType = absenceType;
 
                     // Zero and negative ids, including the default -1, leave the project link as
                     // it was.
