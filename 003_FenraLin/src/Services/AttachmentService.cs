@@ -99,14 +99,14 @@ namespace FenraLin.Services
                 var result = await FilePicker.PickAsync(options).ConfigureAwait(false);
                 if (result != null)
                 {
-                    string PhotoPath = await saveToTmpPath(result).ConfigureAwait(false);
+                    string filePath = await saveToTmpPath(result).ConfigureAwait(false);
                     // The text after the last dot picks both the icon and the attachment factory;
                     // a name with no dot yields the whole name.
                     var fileending = result.FileName.Split(".").Last();
                     // Any failure, including the user cancelling, ends in a null result rather
                     // than an exception.
                     var icon = GetIcon(fileending) ?? ImageSource.FromFile("help");
-                    return AttachmentItemFactory.FindFactory(fileending).GetAttachmentItem(icon, result.FileName, PhotoPath);
+                    return AttachmentItemFactory.FindFactory(fileending).GetAttachmentItem(icon, result.FileName, filePath);
                 }
             }
             catch (Exception ex)
@@ -141,9 +141,9 @@ namespace FenraLin.Services
                 FileResult photo = await MediaPicker.PickPhotoAsync();
                 // A cancelled pick gives a null photo, which saveToTmpPath turns into a null path,
                 // ending here with null.
-                string PhotoPath = await saveToTmpPath(photo).ConfigureAwait(false);
+                string photoPath = await saveToTmpPath(photo).ConfigureAwait(false);
 
-                if (PhotoPath == null) return null;
+                if (photoPath == null) return null;
                 if (photo != null)
                 {
                     var fileending = photo.FileName.Split(".").Last();
@@ -151,7 +151,7 @@ namespace FenraLin.Services
                     
                     // The stream stays open for the image source to read later, so it is not
                     // disposed here.
-                    return AttachmentItemFactory.FindFactory(fileending).GetAttachmentItem(ImageSource.FromStream(() => stream), photo.FileName, PhotoPath);
+                    return AttachmentItemFactory.FindFactory(fileending).GetAttachmentItem(ImageSource.FromStream(() => stream), photo.FileName, photoPath);
                 }
             }
             catch (Exception ex)
@@ -183,8 +183,7 @@ namespace FenraLin.Services
                 }
             }
 
-            string PhotoPath = tmpPath;
-            return PhotoPath;
+            return tmpPath;
         }
 
         private async Task OpenAttachment(AttachmentItem attachment)
