@@ -1335,7 +1335,7 @@ namespace FenraLin.Services
             {
                 try
                 {
-                    SalaryRegistration newSalaryReg = await _hrService.UpdateSalaryRegistration(_session.OrganisationId, _session.HrEmployeeId, _session.JwtToken, entry, _session.IsBgUser);
+                    await _hrService.UpdateSalaryRegistration(_session.OrganisationId, _session.HrEmployeeId, _session.JwtToken, entry, _session.IsBgUser);
                     using (var transaction = realm.BeginWrite())
                     {
                         try
@@ -1377,7 +1377,7 @@ namespace FenraLin.Services
             {
                 try
                 {
-                    AbsenceRegistrationDTO newAbsenceReg = await _hrService.UpdateAbsenceRegistration(_session.OrganisationId, _session.HrEmployeeId, _session.JwtToken, entry, _session.IsBgUser);
+                    await _hrService.UpdateAbsenceRegistration(_session.OrganisationId, _session.HrEmployeeId, _session.JwtToken, entry, _session.IsBgUser);
                     using (var transaction = realm.BeginWrite())
                     {
                         try
