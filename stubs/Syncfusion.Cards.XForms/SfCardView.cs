@@ -1,6 +1,7 @@
 // Stand-in for Syncfusion's card control (SfCardView), compiled into the Syncfusion.Cards.XForms
-// assembly beside part 007, as the pages' XAML names it. A plain Xamarin.Forms content view that
-// holds the card's look as bindable properties; it draws nothing itself.
+// assembly together with the app's own card part, as the pages' XAML names it. A plain
+// Xamarin.Forms content view that holds the card's look as bindable properties; it draws nothing
+// itself.
 using Xamarin.Forms;
 
 namespace Syncfusion.XForms.Cards
