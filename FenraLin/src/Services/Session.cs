@@ -231,7 +231,8 @@ namespace FenraLin.Services
             }
             catch (Exception ex)
             {
-                Preferences.Set(Keyname, sessionAsText);
+                // The session holds the tokens and the pin hash, so it is not kept outside secure
+                // storage.
                 System.Console.WriteLine("Problem saving session key in secure storage: " + ex.Message);
             }
         }
