@@ -77,11 +77,11 @@ namespace FenraLin.Converters
                 else
                 {
                     //We have to summerize multiple entries
-                    var displayInput = absence.Elements.First();
+                    var duration = absence.Elements.First().Duration;
 
                     for(var i = 1; i < absence.Elements.Count; i++)
                     {
-                        displayInput.Duration += absence.Elements[i].Duration;
+                        duration += absence.Elements[i].Duration;
                     }
                     var resourceType = absence.AbsenceType.ResourceType;
                     var description = "";
@@ -101,7 +101,7 @@ namespace FenraLin.Converters
 
                     // Invariant culture keeps a dot decimal separator so the trailing-zero
                     // trimming sees a consistent format.
-                    return HintToText(SalaryInputType.Quantity, displayInput.Duration?.ToString(CultureInfo.InvariantCulture), description);
+                    return HintToText(SalaryInputType.Quantity, duration?.ToString(CultureInfo.InvariantCulture), description);
                 }
             }
             else

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using DryIoc;
 using FenraLin.Converters;
 using FenraLin.Database.Models;
+using FenraLin.Database.Models.Absence;
 using FenraLin.Database.Models.Enums;
 using FenraLin.Integrations.API.AbsenceApi.Entities.Request;
 using FenraLin.Integrations.HrApi.Entities.API;
@@ -119,6 +120,14 @@ namespace FenraLin.Tests.Services
             var hours = new DetailApprovalPageViewModel.UserInput { Name = "Timer", Value = "7.5", Type = FenraLin.Models.SalaryInputType.Units };
             Assert.Contains("kr", (string)Convert<EmployeeRegistrationInputConverter>(money));
             Assert.Equal("7.5", Convert<EmployeeRegistrationInputConverter>(hours));
+
+            // An absence of several days shows their sum, however often the list is drawn.
+            var entry = new EmployeeAbsenceEntry { AbsenceType = new EmployeeAbsenceType { ResourceType = ResourceType.Days } };
+            entry.Elements.Add(new AbsenceRegistrationElement { Duration = 1 });
+            entry.Elements.Add(new AbsenceRegistrationElement { Duration = 1.5 });
+            var absence = EmployeeAbsenceDisplayEntry.Create(entry, DisplayAction.None);
+            Assert.Equal("2.5 dage", Convert<EmployeeRegistrationInputConverter>(absence));
+            Assert.Equal("2.5 dage", Convert<EmployeeRegistrationInputConverter>(absence));
         }
 
         [Fact]
