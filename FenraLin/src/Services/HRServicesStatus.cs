@@ -11,9 +11,10 @@ namespace FenraLin.Services
         private readonly IAbsenceService _absenceService;
         private readonly Session _session;
 
-        public HRServicesStatus(IHrService hrUserService, Session session)
+        public HRServicesStatus(IHrService hrUserService, IAbsenceService absenceService, Session session)
         {
             _hrUserService = hrUserService;
+            _absenceService = absenceService;
             _session = session;
         }
 
@@ -37,8 +38,7 @@ namespace FenraLin.Services
 
         public async Task<bool> CanConnectAbsence()
         {
-            // Goes through the HR service as well, since this class only uses _hrUserService.
-            return await _hrUserService.CanConnect(_session.IsBgUser);
+            return await _absenceService.CanConnect(_session.IsBgUser);
         }
 
         /// <summary>
