@@ -135,6 +135,7 @@ namespace FenraLin.ViewModels
             {
                 { "SalaryTypeCode", salaryTypeCode }
             };
+            await _navigationHelper.SafeNavigateAsync("LookupSalaryTypePage", parms);
             return await _tcs.Task;
         }
 
