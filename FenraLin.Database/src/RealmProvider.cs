@@ -112,8 +112,7 @@ namespace FenraLin.Database
 
         private bool doConnectToRealm(string optionalPath)
         {
-            // Reconnecting disposes the request subject, so after a second Init the request
-            // listener no longer publishes.
+            // Reconnecting keeps the request subject, so its listeners still hear after a second Init.
             if (IsConnected)
                 DisconnectFromRealm();
 
@@ -138,8 +137,6 @@ namespace FenraLin.Database
         {
             Session.Error -= HandleRealmErrors;
 
-            _providerRequests?.Dispose();
-            _providerRequests = null;
             Realm?.Dispose();
             Realm = null;
         }
@@ -147,6 +144,8 @@ namespace FenraLin.Database
         public void Dispose()
         {
             DisconnectFromRealm();
+            _providerRequests?.Dispose();
+            _providerRequests = null;
             GC.SuppressFinalize(this);
         }
 

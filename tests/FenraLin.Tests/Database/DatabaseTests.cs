@@ -125,7 +125,12 @@ namespace FenraLin.Tests.Database
         {
             // Without a SynchronizationContext the streams hear of a write before it returns.
             SynchronizationContext.SetSynchronizationContext(null);
+            // Connecting again keeps those who listen for requests.
+            var requests = new List<string>();
+            _provider.RequestListener.Subscribe(requests.Add);
+            Assert.True(_provider.Init(""));
             SaveTypesAndProject();
+            Assert.NotEmpty(requests);
             var vacations = new List<List<VacationEntry>>();
             new VacationEntryStream(_provider, new VacationEntryQuery(_provider)).VacationEntries.Subscribe(vacations.Add);
             var changes = new List<DisplayEntry>();
