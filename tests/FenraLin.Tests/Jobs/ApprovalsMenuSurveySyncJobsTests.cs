@@ -148,6 +148,33 @@ namespace FenraLin.Tests.Jobs
             var survey = new WootricService(new HttpClient(), App.AppContainer.Resolve<IConfiguration>());
             var answer = (await survey.GetEndUser(App.AppContainer.Resolve<Session>().SsoId)).last_response;
             Assert.Equal((9, "Hurtigt at godkende"), (answer.score, answer.text));
+
+            // A token that could not be had is asked for again, and ids and e-mails keep their
+            // reserved characters.
+            var afterFailure = new WootricService(new HttpClient(new FailingOnce()), App.AppContainer.Resolve<IConfiguration>());
+            await Assert.ThrowsAnyAsync<HttpRequestException>(() => afterFailure.GetEndUser("lars"));
+            var created = await afterFailure.CreateUser("lars+a&b=1", "lars+survey@example.com", true);
+            Assert.Equal(("lars+a&b=1", "lars+survey@example.com"), (created.email, created.properties["e-mail"].ToString()));
+            Assert.Equal(created.id, (await afterFailure.GetEndUser("lars+a&b=1")).id);
+            Assert.True(await afterFailure.UserIsEligibleForSurvey(created));
+        }
+
+        /// <summary>
+        /// The network, down for the first request only.
+        /// </summary>
+        private sealed class FailingOnce : DelegatingHandler
+        {
+            private bool _failed;
+
+            public FailingOnce() : base(new HttpClientHandler()) { }
+
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, System.Threading.CancellationToken cancellationToken)
+            {
+                if (_failed)
+                    return base.SendAsync(request, cancellationToken);
+                _failed = true;
+                throw new HttpRequestException("offline");
+            }
         }
 
         [Fact]

@@ -56,14 +56,14 @@ namespace FenraLin.Integrations.Wootric
         {
             // This call uses an absolute URL, so the base address set in the constructor does not
             // apply to it.
-            var settings = await GetAsync<EligibilitySettings>($"{_configuration.WootricEligibilityUrl}/eligible.json?account_token=YOUR_ACCOUNT_TOKEN&email={endUser.email}");
+            var settings = await GetAsync<EligibilitySettings>($"{_configuration.WootricEligibilityUrl}/eligible.json?account_token=YOUR_ACCOUNT_TOKEN&email={WebUtility.UrlEncode(endUser.email)}");
 
             return settings.eligible;
         }
 
         public async Task<EndUser> GetEndUser(string userId)
         {
-            var uri = $"api/v1/end_users?email={userId}";
+            var uri = $"api/v1/end_users?email={WebUtility.UrlEncode(userId)}";
             // The lookup returns an array; only the first match is used, and null is returned when
             // nothing matches.
             var result = (await GetAsync<EndUser[]>(uri)).FirstOrDefault();
@@ -87,19 +87,21 @@ namespace FenraLin.Integrations.Wootric
 
 
             // This post goes through SendAsync too, but IsRefreshingToken is already set, so it
-            // does not request another token first.
-            var token = await this.PostAsync<WootricAuthToken>(uri, payload);
-
-            IsRefreshingToken = false;
-
-            return token;
+            // does not request another token first. The flag is cleared even when the post fails.
+            try
+            {
+                return await this.PostAsync<WootricAuthToken>(uri, payload);
+            }
+            finally
+            {
+                IsRefreshingToken = false;
+            }
         }
 
         public async Task<EndUser> CreateUser(string userId, string eMail, bool isLeader)
         {
-            // The user is created from query parameters with no body; the parameters are placed in
-            // the URL unescaped.
-            var data = $"api/v1/end_users?email={userId}&properties[IsLeader]={isLeader}&properties[e-mail]={eMail}";
+            // The user is created from query parameters with no body; the values are escaped.
+            var data = $"api/v1/end_users?email={WebUtility.UrlEncode(userId)}&properties[IsLeader]={isLeader}&properties[e-mail]={WebUtility.UrlEncode(eMail)}";
 
             var result = await PostAsync<EndUser>(data, null);
 
